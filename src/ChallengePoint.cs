@@ -47,6 +47,12 @@ public class ChallengePoint : MonoBehaviour
 	{
 		SoundsManage._SoundsManage.OnLevel();
 
+		// The map scene is built anew on each visit, so the defeat count of the same challenge
+		// comes over from the button it was counted on.
+		if (GM_Map.curCha is ChallengePoint last && last.level == level)
+		{
+			num = last.num;
+		}
 		GM_Map.curCha = this;
 		GM_L.difficultValue = level;
 

@@ -22,5 +22,6 @@ public class CreateMapManage : MonoBehaviour
 	private void Awake()
 	{
 		Singleton = this;
+		levelId = GM_Map.curLevelInfo.id;
 	}
 }

@@ -297,6 +297,43 @@ public class GM_MM : MonoBehaviour
 		systemPanel.SetActive(false);
 	}
 
+	/// <summary>
+	/// 游戏设置确认：the sticks' layout as edited in the system panel becomes the saved one and the
+	/// one the levels use.
+	/// </summary>
+	public void OnSystemConfirm()
+	{
+		SettingInfo si = SettingInfo.Singleton;
+		GameInformation.jsInfos = new JsInfo[]
+		{
+			new JsInfo(si.bs0.anchoredPosition, si.bs0.localScale.x, si.bs0I.color.a),
+			new JsInfo(si.bs1.anchoredPosition, si.bs1.localScale.x, si.bs1I.color.a),
+			new JsInfo(si.ms.anchoredPosition, si.ms.localScale.x, si.msI.color.a)
+		};
+		SettingInfo.currentBs0 = GameInformation.jsInfos[0];
+		SettingInfo.currentBs1 = GameInformation.jsInfos[1];
+		SettingInfo.currentMs = GameInformation.jsInfos[2];
+		GameInformation.Save();
+	}
+
+	/// <summary>
+	/// 清空数据：starts a new game and shows it.
+	/// </summary>
+	public void OnClearData()
+	{
+		GameInformation.NewGame();
+		ButtonManage.OnMainMenu();
+	}
+
+	/// <summary>
+	/// 退出游戏
+	/// </summary>
+	public void OnQuit()
+	{
+		GameInformation.Save();
+		Application.Quit();
+	}
+
 	public void OnAdvertisement()
 	{
 
