@@ -13,6 +13,8 @@ public static class Program
         Console.OutputEncoding = Encoding.UTF8;
         Console.InputEncoding = Encoding.UTF8;
         Scenes.Register();
+        // A fixed seed, so that the same typed session plays out the same way every time.
+        StandIn.Seed(1);
         StandIn.LoadScene("MainMenu");
         StandIn.Step();
         StandIn.Step();

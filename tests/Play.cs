@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -94,6 +95,19 @@ public static class Play
         }
         Assert.False(Find("LoadingBg").activeSelf, "the level did not finish loading");
         Frames(2);
+    }
+
+    /// <summary>
+    /// Every active component of a kind in the scene.
+    /// </summary>
+    public static List<T> All<T>()
+    {
+        List<T> all = new List<T>();
+        foreach (GameObject root in StandIn.Roots)
+        {
+            all.AddRange(root.GetComponentsInChildren<T>());
+        }
+        return all;
     }
 
     public static void NoErrors()

@@ -107,7 +107,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in type.GetFields(flags))
                 {
                     Type ft = f.FieldType;
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) ||
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) ||
                         typeof(Delegate).IsAssignableFrom(ft) ||
                         (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
                         continue;
