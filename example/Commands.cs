@@ -56,17 +56,19 @@ public static class Commands
                 string path = string.Join(" ", w, 1, w.Length - 3);
                 GameObject go = Find(path);
                 if (go == null) return "no object at " + path;
+                bool active = go.activeInHierarchy;
                 StandIn.Drag(go, new Vector2(x, y));
                 Frames();
-                return string.Format("dragged {0} by ({1}, {2})", path, F(x), F(y));
+                return active ? string.Format("dragged {0} by ({1}, {2})", path, F(x), F(y)) : path + " is not active";
             }
             case "release":
             {
                 GameObject go = Find(rest);
                 if (go == null) return "no object at " + rest;
+                bool active = go.activeInHierarchy;
                 StandIn.Release(go);
                 Frames();
-                return "released " + rest;
+                return active ? "released " + rest : rest + " is not active";
             }
             case "key":
                 if (rest != "space") return "unknown key: " + rest;
@@ -139,7 +141,7 @@ public static class Commands
             }
             if (go.GetComponent<IDragHandler>() != null)
             {
-                sb.Append("\nstick ").Append(path);
+                sb.Append("\nstick ").Append(path).Append(" at ").Append(Pos(StandIn.CanvasPosition(rt)));
             }
             Slider s = go.GetComponent<Slider>();
             if (s != null)

@@ -35,9 +35,10 @@ public static partial class Scenes
         StickUI(canvas, "BulletStrick0", SettingInfo.defaultBs0.pos, typeof(BulletStrick), typeof(AudioSource));
         StickUI(canvas, "BulletStrick1", SettingInfo.defaultBs1.pos, typeof(BulletStrick), typeof(AudioSource));
         StickUI(canvas, "MoveStrick", SettingInfo.defaultMs.pos, typeof(MoveStrick));
+        // Active in the scene: Skill.Start finds its Slider with GetComponentInChildren, which skips
+        // inactive objects, before it shows the button.
         Button skill = Btn("Skill", canvas, 540, -60, "技能");
         Bar("Slider", skill.transform, 0, -50, 1, 0);
-        skill.gameObject.SetActive(false);
         Btn("Menu", canvas, 580, 320, "菜单", gml.OnMenu);
         GameObject setting = UI("SettingPanel", canvas, 0, 0, typeof(Image));
         Size(setting, 1280, 720);

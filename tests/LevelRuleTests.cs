@@ -36,7 +36,6 @@ public class LevelRuleTests
     {
         Play.Start();
         GameInformation.challenges.Add(1);
-        GameInformation.knapWeapons.Add(Weapons._weapons[1]);
         for (int defeat = 1; defeat <= 3; defeat++)
         {
             if (defeat == 1)

@@ -116,8 +116,7 @@ public class MenuJobTests
         Assert.True(Play.Pressable(Gems + "Jewelry1/Buy"));
 
         GameInformation.gem = 200;
-        StandIn.LoadScene("MainMenu");
-        Play.Frames(2);
+        Play.Menu();
         Assert.False(Play.Pressable(Gems + "Jewelry0/Buy"));
         Play.Click(Gems + "GemWeaponPre(Clone)[0]/Buy");
         Assert.Equal("宝石：100", Play.Text("Canvas/InformationOfJewelry/Num"));
@@ -137,8 +136,7 @@ public class MenuJobTests
         Assert.False(Play.Pressable("Canvas/SkillLevel/Buy"));
 
         GameInformation.gold = 20000;
-        StandIn.LoadScene("MainMenu");
-        Play.Frames(2);
+        Play.Menu();
         Assert.Equal("2000", Play.Text("Canvas/SkillLevel/Buy/Text"));
         for (int level = 2; level <= 5; level++)
         {

@@ -41,6 +41,15 @@ public static class Play
         Frames(2);
     }
 
+    /// <summary>
+    /// The main menu shown anew, after a test changed the state it shows.
+    /// </summary>
+    public static void Menu()
+    {
+        StandIn.LoadScene("MainMenu");
+        Frames(2);
+    }
+
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++)

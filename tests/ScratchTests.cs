@@ -5,13 +5,28 @@ public class ScratchTests
 {
     readonly ITestOutputHelper o;
     public ScratchTests(ITestOutputHelper o) { this.o = o; }
+    static void Aim(string stick, Vector3 from, Vector3 target)
+    {
+        Vector3 dir = (target - from).normalized;
+        StandIn.Drag(Play.Find(stick), new Vector2(dir.x, dir.y) * 100);
+    }
     [Fact]
     public void Scratch()
     {
         Play.Start();
-        GameInformation.levels.Add(new LevelInfo(3, false, false, false, false));
-        Play.EnterLevel(3);
-        foreach (var eb in GM_L.enemys) o.WriteLine(eb.name + " " + eb.hp + " " + eb.maxHp + " " + eb.damage);
+        Play.Click("Canvas/PanelShop/ViewPort/Contents/ShopItemPre(Clone)[0]/Buy");
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[1]/BtnEquip");
+        Play.EnterLevel(0);
+        EnemyBase enemy = GM_L.enemys[0];
+        GM_L.player.position = enemy.transform.position + new Vector3(-2.5f, 0);
+        Aim("Canvas/MoveStrick", GM_L.player.position, enemy.transform.position);
+        Play.Frames(1);
+        StandIn.Release(Play.Find("Canvas/MoveStrick"));
+        Aim("Canvas/BulletStrick0", GM_L.player.position, enemy.transform.position);
+        var b = GM_L.playerBullets[0];
+        for (int i = 0; i < 200; i++) { StandIn.Step(); 
+        if (b != null) Aim("Canvas/BulletStrick0", b.transform.position, enemy.transform.position);
+          if (i%10==0) o.WriteLine(i + " bullet " + (b == null ? "gone" : b.transform.position.ToString()) + " enemy " + enemy.transform.position + " hp " + enemy.hp + " player " + GM_L.player.position + " " + GM_L.player.Find("BulletCreatePos").position); }
         o.WriteLine(string.Join("\n", StandIn.Errors));
     }
 }

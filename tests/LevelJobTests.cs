@@ -1,0 +1,231 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 10 to 13, 17 and 18: levels, their end, challenge and endless modes, pickups and the kill-all key.
+/// </summary>
+public class LevelJobTests
+{
+    /// <summary>
+    /// Drags a stick's knob toward a world point and holds it there.
+    /// </summary>
+    static void Aim(string stick, Vector3 from, Vector3 target)
+    {
+        Vector3 dir = (target - from).normalized;
+        StandIn.Drag(Play.Find(stick), new Vector2(dir.x, dir.y) * 100);
+    }
+
+    [Fact]
+    public void PlayALevelMovesFiresAndHurts()
+    {
+        Play.Start();
+        // Bought and equipped first, the rocket is Weapon0; the pistol is Weapon1.
+        Play.Click("Canvas/PanelShop/ViewPort/Contents/ShopItemPre(Clone)[0]/Buy");
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[1]/BtnEquip");
+        Play.EnterLevel(0);
+        Assert.Equal(1f, Play.Find("LoadingBg/ProgressBar").GetComponent<Slider>().value);
+        string time = Play.Text("Canvas/TimeCount");
+
+        Vector3 start = GM_L.player.position;
+        StandIn.Drag(Play.Find("Canvas/MoveStrick"), new Vector2(100, 0));
+        StandIn.Run(1);
+        StandIn.Release(Play.Find("Canvas/MoveStrick"));
+        Assert.Equal(start.x + 1, GM_L.player.position.x, 1);
+        Assert.NotEqual(time, Play.Text("Canvas/TimeCount"));
+
+        // The rocket (Weapon0) uses a bullet, the pistol (Weapon1) none.
+        Aim("Canvas/BulletStrick0", Vector3.zero, new Vector3(-1, 0));
+        Assert.Equal("4", Play.Text("Canvas/Weapon0/CurBulletNum"));
+        Play.Frames(2);
+        StandIn.Release(Play.Find("Canvas/BulletStrick0"));
+        StandIn.Run(2);
+
+        // Out of the enemy's sight on the top row, fire the pistol and steer its bullet at the enemy.
+        EnemyBase enemy = GM_L.enemys[0];
+        enemy.transform.position = new Vector3(4.48f, 2.56f);
+        GM_L.player.position = new Vector3(1.92f, 2.56f);
+        // A touch of the move stick turns the player, and the muzzle, toward it.
+        Aim("Canvas/MoveStrick", GM_L.player.position, enemy.transform.position);
+        Play.Frames(1);
+        StandIn.Release(Play.Find("Canvas/MoveStrick"));
+        Aim("Canvas/BulletStrick1", GM_L.player.position, enemy.transform.position);
+        Assert.Equal("", Play.Text("Canvas/Weapon1/CurBulletNum"));
+        GameObject bullet = Assert.Single(GM_L.playerBullets);
+        for (int i = 0; i < 300 && enemy.hp == enemy.maxHp; i++)
+        {
+            StandIn.Step();
+            Aim("Canvas/BulletStrick1", bullet.transform.position, enemy.transform.position);
+        }
+        StandIn.Release(Play.Find("Canvas/BulletStrick1"));
+        Assert.Equal(enemy.maxHp - 10, enemy.hp);
+        Assert.Empty(GM_L.playerBullets);
+
+        // Close by, the enemy sees the player and shoots.
+        GM_L.player.position = enemy.transform.position + new Vector3(-1, 0);
+        StandIn.Run(5);
+        Assert.True(GM_L.playerBase.hp < GM_L.playerBase.maxHp);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void WinningGivesGoldTheNextLevelAndTheGemBonusOnce()
+    {
+        Play.Start();
+        Play.EnterLevel(0);
+        StandIn.HoldKey(KeyCode.Space, true);
+        Play.Frames(3);
+        StandIn.HoldKey(KeyCode.Space, false);
+
+        Assert.Equal("获取金钱：50", Play.Text("Canvas/WinPanelPre(Clone)/WinPanel/RewardGold"));
+        Assert.Equal("获取宝石：80", Play.Text("Canvas/WinPanelPre(Clone)/WinPanel/RewardGem"));
+        Play.Click("Canvas/WinPanelPre(Clone)/WinPanel/Back");
+        Assert.Equal("金钱：1050", Play.Text("Canvas/InformationOfGold/Num"));
+        Assert.Equal("宝石：180", Play.Text("Canvas/InformationOfJewelry/Num"));
+
+        Play.Click("Canvas/Map");
+        Assert.True(Play.Find("Canvas/Levels/1").activeSelf);
+        Assert.True(Play.Find("Canvas/Levels/0/Gem").activeSelf);
+        Play.Click("Canvas/Levels/0");
+        Play.WaitLoaded();
+        StandIn.HoldKey(KeyCode.Space, true);
+        Play.Frames(3);
+        Assert.False(Play.Find("Canvas/WinPanelPre(Clone)/WinPanel/RewardGem").activeSelf);
+        Assert.Equal(180, GameInformation.gem);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void DefeatGivesGoldForKills()
+    {
+        Play.Start();
+        GameInformation.levels.Add(new LevelInfo(1, false, false, false, false));
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Levels/1");
+        Play.WaitLoaded();
+        GM_L.enemys[0].Die();
+        GM_L.playerBase.OnDamage(1000);
+        Play.Frames(2);
+
+        Assert.Equal("获取金钱：50", Play.Text("Canvas/DefeatPanelPre(Clone)/DefeatPanel/RewardGold"));
+        Assert.Equal(1050, GameInformation.gold);
+        Assert.DoesNotContain(GameInformation.levels, l => l.id == 1 && l.isPass);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ChallengeComesInTwoWavesAndIsRemovedWhenWon()
+    {
+        Play.Start();
+        GameInformation.challenges.Add(1);
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Challenges/0");
+        Play.WaitLoaded();
+        // Level 1's two enemies stand as incubators of elite spawns.
+        Assert.Empty(GM_L.enemys);
+        Assert.Equal(2, GM_L.incubators.Count);
+
+        for (int wave = 1; wave <= 2; wave++)
+        {
+            StandIn.Run(2.2f);
+            Assert.Equal(2, GM_L.enemys.Count);
+            // Doubled, on top of the level scaling of the newest level (level 0: none).
+            Assert.All(GM_L.enemys, eb => Assert.Equal(30 * 2, eb.maxHp, 2));
+            StandIn.HoldKey(KeyCode.Space, true);
+            Play.Frames(2);
+            StandIn.HoldKey(KeyCode.Space, false);
+        }
+        Play.Frames(2);
+        Assert.True(Play.Find("Canvas/WinPanelPre(Clone)").activeSelf);
+        Assert.Empty(GameInformation.challenges);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void EndlessSendsWavesWithABossEveryTenthAndRewardsTheFall()
+    {
+        Play.Start();
+        GameInformation.isEndlessOpen = true;
+        GameInformation.hps[0] = 100000;
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Endless");
+        Play.WaitLoaded();
+        Assert.True(GM_L.incubators.Count >= 26);
+
+        for (int wave = 1; wave <= 10; wave++)
+        {
+            StandIn.Run(5.2f);
+            Assert.Equal(string.Format("第{0}波", wave), Play.Text("Canvas/TimeCount"));
+            Assert.Equal(wave == 10, Play.All<EnemyBase>().Any(eb => eb.name.StartsWith("Boss")));
+            Assert.Equal(wave < 10 ? 8 + (wave - 1) * 2 : GM_L.incubators.Count + 1, GM_L.enemys.Count);
+            StandIn.HoldKey(KeyCode.Space, true);
+            while (GM_L.enemys.Count > 0)
+            {
+                StandIn.Step();
+            }
+            StandIn.HoldKey(KeyCode.Space, false);
+        }
+        GM_L.playerBase.OnDamage(1000000);
+        StandIn.Run(6);
+        int kills = GM_L.killEnemyNum;
+        Assert.Equal(string.Format("获取金钱：{0}", 50 * kills + 10), Play.Text("Canvas/WinPanelPre(Clone)/WinPanel/RewardGold"));
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void PickupsDropFromEnemiesAndIncubators()
+    {
+        Play.Start();
+        GameInformation.jewelrys[1] = 1;
+        GameInformation.hps[0] = 100000;
+        GameInformation.challenges.Add(1);
+        GameInformation.knapWeapons.Add(Weapons._weapons[1]);
+        Play.Menu();
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[1]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Challenges/0");
+        Play.WaitLoaded();
+
+        // The incubator picked at the start puts out ammo after 30 seconds.
+        StandIn.Run(31);
+        RewardBullet[] fromIncubator = Play.All<RewardBullet>().Where(r => r.incu != null).ToArray();
+        Assert.Equal(10, fromIncubator.Length);
+        Incubator incu = fromIncubator[0].incu;
+        Assert.True(incu.isHave);
+        // All ten lie on the incubator: the rocket's 5 bullets fill up to its 10.
+        GM_L.player.position = fromIncubator[0].transform.position;
+        Play.Frames(2);
+        Assert.Equal(10, GM_L.bringWeas[0].wea.nowCapacity);
+        Assert.DoesNotContain(Play.All<RewardBullet>(), r => r.incu == incu);
+        Assert.False(incu.isHave);
+
+        // Killed enemies leave some ammo behind (40% with the second jewel).
+        GM_L.player.position = new Vector3(100, 100);
+        int before = Play.All<RewardBullet>().Count(r => r.incu == null);
+        StandIn.HoldKey(KeyCode.Space, true);
+        StandIn.Run(40);
+        Assert.True(Play.All<RewardBullet>().Count(r => r.incu == null) > before);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void HoldingSpaceKillsOneEnemyAFrame()
+    {
+        Play.Start();
+        GameInformation.levels.Add(new LevelInfo(3, false, false, false, false));
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Levels/3");
+        Play.WaitLoaded();
+        Assert.Equal(3, GM_L.enemys.Count);
+        StandIn.HoldKey(KeyCode.Space, true);
+        Play.Frames(1);
+        Assert.Equal(2, GM_L.enemys.Count);
+        Play.Frames(1);
+        Assert.Single(GM_L.enemys);
+    }
+}
