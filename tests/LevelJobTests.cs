@@ -35,14 +35,7 @@ public class LevelJobTests
         Assert.Equal(start.x + 1, GM_L.player.position.x, 1);
         Assert.NotEqual(time, Play.Text("Canvas/TimeCount"));
 
-        // The rocket (Weapon0) uses a bullet, the pistol (Weapon1) none.
-        Aim("Canvas/BulletStrick0", Vector3.zero, new Vector3(-1, 0));
-        Assert.Equal("4", Play.Text("Canvas/Weapon0/CurBulletNum"));
-        Play.Frames(2);
-        StandIn.Release(Play.Find("Canvas/BulletStrick0"));
-        StandIn.Run(2);
-
-        // Out of the enemy's sight on the top row, fire the pistol and steer its bullet at the enemy.
+        // Out of the enemy's sight, fire the pistol and steer its bullet at the enemy.
         EnemyBase enemy = GM_L.enemys[0];
         enemy.transform.position = new Vector3(4.48f, 2.56f);
         GM_L.player.position = new Vector3(1.92f, 2.56f);
@@ -61,6 +54,13 @@ public class LevelJobTests
         StandIn.Release(Play.Find("Canvas/BulletStrick1"));
         Assert.Equal(enemy.maxHp - 10, enemy.hp);
         Assert.Empty(GM_L.playerBullets);
+
+        // The rocket (Weapon0) uses a bullet, the pistol (Weapon1) none.
+        Aim("Canvas/BulletStrick0", Vector3.zero, new Vector3(-1, 0));
+        Assert.Equal("4", Play.Text("Canvas/Weapon0/CurBulletNum"));
+        Play.Frames(2);
+        StandIn.Release(Play.Find("Canvas/BulletStrick0"));
+        StandIn.Run(2);
 
         // Close by, the enemy sees the player and shoots.
         GM_L.player.position = enemy.transform.position + new Vector3(-1, 0);
