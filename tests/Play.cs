@@ -35,6 +35,7 @@ public static class Play
         // What a new process would hold before the main menu reads it.
         GM_Map.curLevelInfo = null;
         GM_Map.curCha = null;
+        AI7.isAppear = false;
         Weapons.Initialized();
         GameInformation.Load();
         StandIn.LoadScene("MainMenu");

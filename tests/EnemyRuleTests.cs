@@ -1,0 +1,181 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What enemies and breakables do in a level: healing, guarding, summoning, charging, exploding,
+/// path-following bullets, walls, wood, bomb barrels and paired doors.
+/// </summary>
+public class EnemyRuleTests
+{
+    static void Open(int id)
+    {
+        Play.Start();
+        GameInformation.isTutorial = false;
+        GameInformation.isHowToUseTwoWeapon = false;
+        GameInformation.hps[0] = 1000;
+        GameInformation.levels.Add(new LevelInfo(id, false, false, false, false));
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        Play.Click("Canvas/Map");
+        Play.Click("Canvas/Levels/" + id);
+        Play.WaitLoaded();
+        foreach (Tip tip in Play.All<Tip>())
+        {
+            tip.sure.onClick.Invoke();
+        }
+        Play.Frames(1);
+    }
+
+    static T Enemy<T>() where T : EnemyBase
+    {
+        return GM_L.enemys.OfType<T>().First();
+    }
+
+    /// <summary>
+    /// A pistol bullet flying from a point along a direction, listed as BulletStrick lists the bullets it fires.
+    /// </summary>
+    static GameObject Shoot(Vector3 from, Vector3 dir)
+    {
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Bullets/PlayerBulletPre手枪"), from, Quaternion.identity);
+        go.GetComponent<Bullet>().Initialize(Weapons._weapons[0], dir, false);
+        GM_L.playerBullets.Add(go);
+        return go;
+    }
+
+    [Fact]
+    public void HealerHealsAnInjuredAllyNearby()
+    {
+        Open(5);
+        AI4 healer = Enemy<AI4>();
+        EnemyBase ally = GM_L.enemys.First(eb => !(eb is AI4));
+        GM_L.player.position = new Vector3(0.64f, 0.64f);
+        ally.transform.position = healer.transform.position + new Vector3(0.64f, 0);
+        ally.OnDamage(20);
+        StandIn.Run(3);
+        Assert.True(ally.hp > ally.maxHp - 20);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void GuardIsStunnedWhenItsShieldIsHit()
+    {
+        Open(7);
+        AI2 guard = Enemy<AI2>();
+        Transform shield = guard.transform.Find("Shield");
+        Shoot(shield.position + new Vector3(-0.5f, 0), new Vector3(1, 0));
+        StandIn.Run(0.5f);
+        Assert.True(guard.isDizzy);
+        Assert.Equal(guard.maxHp, guard.hp);
+        StandIn.Run(guard.DizzyTime);
+        Assert.False(guard.isDizzy);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void SummonerCallsHelpersAtHalfHealthAndFlashesAwayFromBullets()
+    {
+        Open(9);
+        AI7 summoner = Enemy<AI7>();
+        GM_L.player.position = new Vector3(0.64f, 0.64f);
+        int before = GM_L.enemys.Count;
+        StandIn.Run(summoner.summomInterval * 2 + 0.5f);
+        Assert.NotEmpty(summoner.summomList);
+        EnemyBase helper = summoner.summomList[0].GetComponent<EnemyBase>();
+        // Scaled to level 9 like the rest, then halved.
+        Assert.Equal(Scenes.EnemyHp * 1.9f / 2, helper.maxHp, 3);
+        Assert.Equal(before + summoner.summomList.Count, GM_L.enemys.Count);
+
+        Vector3 at = summoner.transform.position;
+        Shoot(at + new Vector3(-0.9f, 0), new Vector3(1, 0));
+        StandIn.Run(0.5f);
+        Assert.NotEqual(at, summoner.transform.position);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ChargerRushesAtThePlayerAndBomberBlowsUp()
+    {
+        Open(6);
+        AI6 bomber = Enemy<AI6>();
+        GM_L.player.position = bomber.transform.position + new Vector3(-0.8f, 0);
+        StandIn.Run(2);
+        Assert.True(bomber == null || bomber.hp <= 0);
+        Assert.True(GM_L.playerBase.hp <= 1000 - 200);
+
+        Open(4);
+        AI5 charger = Enemy<AI5>();
+        GM_L.player.position = charger.transform.position + new Vector3(-1.5f, 0);
+        StandIn.Run(3);
+        Assert.True(GM_L.playerBase.hp < 1000);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BulletsStopAtWallsAndWearDownWood()
+    {
+        Open(1);
+        // Level 1: wood at x 5 (rows 1, 2, 4 from the top), the door in the middle.
+        CanBreak wood = Play.All<CanBreak>().First(cb => cb.transform.position == new Vector3(3.2f, 2.56f));
+        GameObject toWood = Shoot(new Vector3(2.2f, 2.56f), new Vector3(1, 0));
+        GameObject toWall = Shoot(new Vector3(1.5f, 1.28f), new Vector3(0, -1));
+        StandIn.Run(1);
+        Assert.True(toWood == null && toWall == null);
+        Assert.Equal(wood.maxHp - 10, wood.hp);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BombBarrelHurtsWhoeverStandsNearIt()
+    {
+        Open(3);
+        Bomb bomb = Play.All<Bomb>()[0];
+        EnemyBase near = GM_L.enemys[0];
+        EnemyBase far = GM_L.enemys[1];
+        near.transform.position = bomb.transform.position + new Vector3(0.64f, 0);
+        far.transform.position = bomb.transform.position + new Vector3(0, -2);
+        GM_L.player.position = bomb.transform.position + new Vector3(-1, 0);
+        bomb.OnDamage(bomb.hp);
+        Play.Frames(2);
+        Assert.True(near.hp <= 0);
+        Assert.Equal(far.maxHp, far.hp);
+        Assert.Equal(1000 - bomb.damage, GM_L.playerBase.hp);
+        Assert.True(bomb == null);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void PairedDoorsBreakOnlyWhenBothAreHitTogether()
+    {
+        Open(8);
+        TwoBreakDoor[] doors = Play.All<TwoBreakDoor>().ToArray();
+        Assert.Equal(2, doors.Length);
+        Assert.Same(doors[1], doors[0].linkDoor);
+
+        Shoot(doors[0].transform.position + new Vector3(-0.5f, 0), new Vector3(1, 0));
+        StandIn.Run(1);
+        Assert.True(doors[0] != null && doors[1] != null);
+
+        Shoot(doors[0].transform.position + new Vector3(-0.5f, 0), new Vector3(1, 0));
+        Shoot(doors[1].transform.position + new Vector3(-0.5f, 0), new Vector3(1, 0));
+        StandIn.Run(1);
+        Assert.True(doors[0] == null && doors[1] == null);
+        Assert.Equal(0, Pathing.NoteArray[6, 1].type);
+        Assert.Equal(0, Pathing.NoteArray[6, 5].type);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void LurkerSendsBulletsAlongThePathToThePlayer()
+    {
+        Open(2);
+        AI1 lurker = Enemy<AI1>();
+        Vector3 at = lurker.transform.position;
+        GM_L.player.position = at + new Vector3(-3.2f, 0);
+        StandIn.Run(0.2f);
+        Assert.Contains(Play.All<EnemyBullet>(), eb => eb.curEnemy == lurker);
+        StandIn.Run(1.5f);
+        Assert.True(GM_L.playerBase.hp < 1000);
+        Assert.Equal(at, lurker.transform.position);
+        Play.NoErrors();
+    }
+}
