@@ -106,6 +106,27 @@ public class PlayerRuleTests
     }
 
     [Fact]
+    public void FreeShotJewelSparesSomeBullets()
+    {
+        Play.Start();
+        GameInformation.jewelrys[2] = 1;
+        Play.Click("Canvas/PanelShop/ViewPort/Contents/ShopItemPre(Clone)[0]/Buy");
+        Play.Click(Knap + "KnapItemPre(Clone)[1]/BtnEquip");
+        Open(0);
+        Weapon rocket = GM_L.bringWeas[0].wea;
+        for (int shot = 0; shot < 5; shot++)
+        {
+            StandIn.Drag(Play.Find("Canvas/BulletStrick0"), new Vector2(0, -100));
+            Play.Frames(2);
+            StandIn.Release(Play.Find("Canvas/BulletStrick0"));
+            StandIn.Run(rocket.rate + 0.5f);
+        }
+        // Five shots, each free with a 40% chance.
+        Assert.InRange(rocket.nowCapacity, 1, 4);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void PauseResumeAndRestart()
     {
         Play.Start();
