@@ -310,9 +310,7 @@ public class GM_MM : MonoBehaviour
 			new JsInfo(si.bs1.anchoredPosition, si.bs1.localScale.x, si.bs1I.color.a),
 			new JsInfo(si.ms.anchoredPosition, si.ms.localScale.x, si.msI.color.a)
 		};
-		SettingInfo.currentBs0 = GameInformation.jsInfos[0];
-		SettingInfo.currentBs1 = GameInformation.jsInfos[1];
-		SettingInfo.currentMs = GameInformation.jsInfos[2];
+		GameInformation.SetCurrentJsInfos();
 		GameInformation.Save();
 	}
 

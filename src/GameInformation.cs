@@ -159,7 +159,7 @@ public static class GameInformation
     /// <summary>
     /// The in-level sticks read SettingInfo's current layouts.
     /// </summary>
-    static void SetCurrentJsInfos()
+    public static void SetCurrentJsInfos()
     {
         SettingInfo.currentBs0 = jsInfos[0];
         SettingInfo.currentBs1 = jsInfos[1];
