@@ -145,6 +145,55 @@ public class LevelJobTests
     }
 
     [Fact]
+    public void RewardWeaponsComeOnceFromTheirLists()
+    {
+        Play.Start();
+        GameInformation.jewelrys[3] = 1;
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        // A won challenge gives the first random reward weapon, a 25% chance with the fourth jewel.
+        for (int tries = 0; tries < 30 && GameInformation.RandomRewardWeapons.Count > 0; tries++)
+        {
+            GameInformation.challenges.Add(1);
+            Play.Click("Canvas/Map");
+            Play.Click("Canvas/Challenges/0");
+            Play.WaitLoaded();
+            for (int wave = 0; wave < 2; wave++)
+            {
+                StandIn.Run(2.2f);
+                StandIn.HoldKey(KeyCode.Space, true);
+                Play.Frames(3);
+                StandIn.HoldKey(KeyCode.Space, false);
+            }
+            Play.Frames(2);
+            Play.Click("Canvas/WinPanelPre(Clone)/WinPanel/Back");
+        }
+        Assert.Empty(GameInformation.RandomRewardWeapons);
+        Assert.Equal(1, GameInformation.knapWeapons.Count(w => w.id == 7));
+
+        // A fallen endless run gives the first weapon of its tier (tier 0 before ten waves).
+        GameInformation.isEndlessOpen = true;
+        int tierWeapon = EndlessRewardWeapon.arr[0][0];
+        for (int tries = 0; tries < 30 && EndlessRewardWeapon.arr[0].Count > 0; tries++)
+        {
+            Play.Click("Canvas/Map");
+            Play.Click("Canvas/Endless");
+            Play.WaitLoaded();
+            // The fall is seen once the first wave is out.
+            GM_L.playerBase.OnDamage(1000);
+            StandIn.Run(6);
+            if (EndlessRewardWeapon.arr[0].Count == 0)
+            {
+                Assert.True(Play.Find("Canvas/WinPanelPre(Clone)/WinPanel/RewardWeapon").activeSelf);
+            }
+            Play.Click("Canvas/WinPanelPre(Clone)/WinPanel/Back");
+        }
+        Assert.Empty(EndlessRewardWeapon.arr[0]);
+        Assert.Contains(GameInformation.knapWeapons, w => w.id == tierWeapon);
+        EndlessRewardWeapon.arr[0].Add(tierWeapon);
+        Play.NoErrors();
+    }
+
+    [Fact]
     public void EndlessSendsWavesWithABossEveryTenthAndRewardsTheFall()
     {
         Play.Start();
