@@ -159,10 +159,6 @@ public static class Commands
             EnemyBase e = go.GetComponent<EnemyBase>();
             enemies.Add(string.Format("enemy {0} at {1} hp {2}/{3}", path, Pos(go.transform.position), F(e.hp), F(e.maxHp)));
         }
-        else if (go.tag == "PlayerBullet" || go.tag == "EnemyBullet")
-        {
-            enemies.Add(string.Format("{0} {1} at {2}", go.tag == "PlayerBullet" ? "bullet" : "enemy bullet", path, Pos(go.transform.position)));
-        }
         List<GameObject> kids = Children(go);
         foreach (GameObject kid in kids)
         {
