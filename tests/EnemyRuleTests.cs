@@ -14,11 +14,7 @@ public class EnemyRuleTests
         GameInformation.isTutorial = false;
         GameInformation.isHowToUseTwoWeapon = false;
         GameInformation.hps[0] = 1000;
-        GameInformation.levels.Add(new LevelInfo(id, false, false, false, false));
-        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
-        Play.Click("Canvas/Map");
-        Play.Click("Canvas/Levels/" + id);
-        Play.WaitLoaded();
+        Play.EnterLevel(id);
         foreach (Tip tip in Play.All<Tip>())
         {
             tip.sure.onClick.Invoke();

@@ -100,11 +100,7 @@ public class LevelJobTests
     public void DefeatGivesGoldForKills()
     {
         Play.Start();
-        GameInformation.levels.Add(new LevelInfo(1, false, false, false, false));
-        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
-        Play.Click("Canvas/Map");
-        Play.Click("Canvas/Levels/1");
-        Play.WaitLoaded();
+        Play.EnterLevel(1);
         GM_L.enemys[0].Die();
         GM_L.playerBase.OnDamage(1000);
         Play.Frames(2);
@@ -265,11 +261,7 @@ public class LevelJobTests
     public void HoldingSpaceKillsOneEnemyAFrame()
     {
         Play.Start();
-        GameInformation.levels.Add(new LevelInfo(3, false, false, false, false));
-        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
-        Play.Click("Canvas/Map");
-        Play.Click("Canvas/Levels/3");
-        Play.WaitLoaded();
+        Play.EnterLevel(3);
         Assert.Equal(3, GM_L.enemys.Count);
         StandIn.HoldKey(KeyCode.Space, true);
         Play.Frames(1);

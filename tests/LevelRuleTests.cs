@@ -16,7 +16,6 @@ public class LevelRuleTests
     public void OrdinaryLevelBuildsTheChosenMapAndScalesItsEnemies()
     {
         Play.Start();
-        GameInformation.levels.Add(new LevelInfo(3, false, false, false, false));
         Play.EnterLevel(3);
 
         Assert.Single(Play.All<Bomb>());
@@ -60,7 +59,6 @@ public class LevelRuleTests
     public void PathGoesRoundWallsAndThroughACellOnceItsBreakableIsGone()
     {
         Play.Start();
-        GameInformation.levels.Add(new LevelInfo(1, false, false, false, false));
         Play.EnterLevel(1);
         // Level 1: a column of wood at x 5 with a door at y 2 parts the player (1, 2) from the enemies' side.
         Assert.Null(Pathing.GetPath(Cell(1, 2), Cell(8, 4), false));

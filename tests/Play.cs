@@ -84,11 +84,20 @@ public static class Play
     }
 
     /// <summary>
-    /// Equips the first knapsack card, goes to the map and opens a level, then waits for the map to be built.
+    /// Opens a level from the main menu: unlocks it if need be, equips the first knapsack card unless
+    /// it is equipped, goes to the map and clicks the level, then waits for the map to be built.
     /// </summary>
     public static void EnterLevel(int id)
     {
-        Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        if (!GameInformation.levels.Exists(l => l.id == id))
+        {
+            GameInformation.levels.Add(new LevelInfo(id, false, false, false, false));
+        }
+        string equip = "Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip";
+        if (Pressable(equip))
+        {
+            Click(equip);
+        }
         Click("Canvas/Map");
         Click("Canvas/Levels/" + id);
         WaitLoaded();

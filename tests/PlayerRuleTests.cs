@@ -10,24 +10,6 @@ public class PlayerRuleTests
 {
     const string Knap = "Canvas/PanelKnapsack/ViewPort/Contents/";
 
-    /// <summary>
-    /// Opens a level from the map, once the level is unlocked.
-    /// </summary>
-    static void Open(int id)
-    {
-        if (!GameInformation.levels.Exists(l => l.id == id))
-        {
-            GameInformation.levels.Add(new LevelInfo(id, false, false, false, false));
-        }
-        if (GameInformation.equiWeas.Count == 0)
-        {
-            Play.Click(Knap + "KnapItemPre(Clone)[0]/BtnEquip");
-        }
-        Play.Click("Canvas/Map");
-        Play.Click("Canvas/Levels/" + id);
-        Play.WaitLoaded();
-    }
-
     [Fact]
     public void WeaponSlotSwapsInAThirdWeaponButNotTheOtherSidesOne()
     {
@@ -37,7 +19,7 @@ public class PlayerRuleTests
         Play.Click(Knap + "KnapItemPre(Clone)[1]/BtnEquip");
         Play.Click(Knap + "KnapItemPre(Clone)[2]/BtnEquip");
         Play.Click(Knap + "KnapItemPre(Clone)[0]/BtnEquip");
-        Open(0);
+        Play.EnterLevel(0);
         // Weapon0 carries the rocket, Weapon1 the laser; the pistol waits in the slot list.
         Play.Click("Canvas/Weapon0");
         Assert.True(Play.Find("Canvas/Weapon0/1").activeSelf && Play.Find("Canvas/Weapon0/2").activeSelf);
@@ -55,7 +37,7 @@ public class PlayerRuleTests
     public void SkillRunsThenCoolsDown()
     {
         Play.Start();
-        Open(0);
+        Play.EnterLevel(0);
         Play.Click("Canvas/Skill");
         // Skill1 at level 1: 2.2 seconds out of reach, 19 seconds of cooldown.
         Assert.False(GM_L.canAttackPlayer);
@@ -78,7 +60,7 @@ public class PlayerRuleTests
         {
             GameInformation.currentCharacter = character;
             Play.Menu();
-            Open(0);
+            Play.EnterLevel(0);
             Play.Click("Canvas/Skill");
             switch (character)
             {
@@ -112,7 +94,7 @@ public class PlayerRuleTests
         GameInformation.jewelrys[2] = 1;
         Play.Click("Canvas/PanelShop/ViewPort/Contents/ShopItemPre(Clone)[0]/Buy");
         Play.Click(Knap + "KnapItemPre(Clone)[1]/BtnEquip");
-        Open(0);
+        Play.EnterLevel(0);
         Weapon rocket = GM_L.bringWeas[0].wea;
         for (int shot = 0; shot < 5; shot++)
         {
@@ -132,7 +114,7 @@ public class PlayerRuleTests
         Play.Start();
         Play.Click("Canvas/PanelShop/ViewPort/Contents/ShopItemPre(Clone)[0]/Buy");
         Play.Click(Knap + "KnapItemPre(Clone)[1]/BtnEquip");
-        Open(0);
+        Play.EnterLevel(0);
         Vector3 start = GM_L.player.position;
         StandIn.Drag(Play.Find("Canvas/BulletStrick0"), new Vector2(100, 0));
         StandIn.Release(Play.Find("Canvas/BulletStrick0"));
@@ -162,7 +144,7 @@ public class PlayerRuleTests
     public void FirstTimeTipPausesUntilClosedAndComesOnce()
     {
         Play.Start();
-        Open(1);
+        Play.EnterLevel(1);
         Assert.Contains("木制障碍物", Play.Text("Canvas/TipPre(Clone)/Out"));
         Assert.Equal(0f, Time.timeScale);
         Play.Click("Canvas/TipPre(Clone)/Out/Bg/Sure");
@@ -171,7 +153,7 @@ public class PlayerRuleTests
 
         Play.Click("Canvas/Menu");
         Play.Click("Canvas/SettingPanel/MainMenu");
-        Open(1);
+        Play.EnterLevel(1);
         Assert.Null(Commands.Find("Canvas/TipPre(Clone)"));
         Assert.Equal(1f, Time.timeScale);
         Play.NoErrors();
@@ -182,7 +164,7 @@ public class PlayerRuleTests
     {
         Play.Start();
         GameInformation.isTutorial = false;
-        Open(5);
+        Play.EnterLevel(5);
         string dialog = "Canvas/PanelTutorial(Clone)/Out(Clone)";
         Assert.Contains("同时使用两把武器", Play.Text(dialog));
         Assert.Equal(0f, Time.timeScale);
@@ -202,7 +184,7 @@ public class PlayerRuleTests
     {
         Play.Start();
         GameInformation.jewelrys[0] = 1;
-        Open(0);
+        Play.EnterLevel(0);
         StandIn.Run(61);
         Assert.False(Play.Find("Canvas/TimeCount").activeSelf);
         StandIn.HoldKey(KeyCode.Space, true);
@@ -223,7 +205,7 @@ public class PlayerRuleTests
         {
             GameInformation.levels.Add(new LevelInfo(id, true, false, false, false));
         }
-        Open(15);
+        Play.EnterLevel(15);
         StandIn.HoldKey(KeyCode.Space, true);
         Play.Frames(4);
         Assert.Equal(17, GameInformation.levels.Count);
