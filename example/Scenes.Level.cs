@@ -24,8 +24,7 @@ public static partial class Scenes
 
         GM_L gml = Node("GM_L", null, typeof(AudioSource), typeof(GM_L)).GetComponent<GM_L>();
 
-        Transform canvas = UI("Canvas", null, 0, 0).transform;
-        Size(canvas.gameObject, 1280, 720);
+        Transform canvas = Canvas();
         GameObject miniMap = UI("MiniMap", canvas, 540, 250, typeof(Image));
         Size(miniMap, 150, 150);
         Label("TimeCount", canvas, 0, 320, "");

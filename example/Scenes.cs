@@ -79,6 +79,14 @@ public static partial class Scenes
         return s;
     }
 
+    /// <summary>The scene's canvas: the root of its UI, the size of the screen.</summary>
+    static Transform Canvas()
+    {
+        GameObject canvas = UI("Canvas", null, 0, 0);
+        Size(canvas, 1280, 720);
+        return canvas.transform;
+    }
+
     static void Size(GameObject go, float w, float h)
     {
         go.GetComponent<RectTransform>().sizeDelta = new Vector2(w, h);
@@ -111,8 +119,7 @@ public static partial class Scenes
         sm.GetComponent<SoundsManage>().sounds = Clips("Sounds/Menu", 7);
 
         GM_MM gm = Node("GM_MM", null, typeof(GM_MM)).GetComponent<GM_MM>();
-        Transform canvas = UI("Canvas", null, 0, 0).transform;
-        Size(canvas.gameObject, 1280, 720);
+        Transform canvas = Canvas();
 
         Transform gold = UI("InformationOfGold", canvas, -500, 320, typeof(Image)).transform;
         Label("Num", gold, 0, 0, "金钱：0");
@@ -194,8 +201,7 @@ public static partial class Scenes
     static void BuildCharacterSelect()
     {
         Node("GM_CS", null, typeof(GM_CS));
-        Transform canvas = UI("Canvas", null, 0, 0).transform;
-        Size(canvas.gameObject, 1280, 720);
+        Transform canvas = Canvas();
         Btn("Back", canvas, -560, 320, "返回");
         Size(UI("PlayerIcon", canvas, 0, 120, typeof(Image)), 200, 200);
         Label("Text", UI("Description", canvas, 0, -60, typeof(Image)).transform, 0, 0, "");
@@ -209,8 +215,7 @@ public static partial class Scenes
     static void BuildMap()
     {
         Node("GM_Map", null, typeof(GM_Map));
-        Transform canvas = UI("Canvas", null, 0, 0).transform;
-        Size(canvas.gameObject, 1280, 720);
+        Transform canvas = Canvas();
 
         // One button per level id; GM_Map hides the locked ones and wires the rest.
         Transform levels = UI("Levels", canvas, 0, 0).transform;
