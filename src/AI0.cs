@@ -191,8 +191,10 @@ public class AI0 : EnemyBase//巡逻怪
                 }
             }
         }
-        // Reaching the end of the path removes F before adding it again; the reverse order would
-        // throw on the duplicate key.
+        // A frame after the end of the path, F is removed before it is added again; the reverse
+        // order would throw on the duplicate key.
+        yield return 0;
+
         curCor.Remove("F");
 
         curCor.Add("F",StartCoroutine(OnFind()));//找玩家

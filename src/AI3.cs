@@ -222,8 +222,10 @@ public class AI3 : EnemyBase//巡逻怪
             }
         }
 
-        // When the path is finished, the search restarts from the new positions of the enemy and
-        // the player.
+        // A frame after the path is finished, the search restarts from the new positions of the
+        // enemy and the player.
+        yield return 0;
+
         StartCoroutine(OnFind());
     }
 }

@@ -174,4 +174,23 @@ public class EnemyRuleTests
         Assert.Equal(at, lurker.transform.position);
         Play.NoErrors();
     }
+
+    [Fact]
+    public void ChasersOnThePlayersCellSearchAgainAFrameLater()
+    {
+        Open(3);
+        // Level 3: a free cell in the top row; from just below it, both sight casts start in the wall above.
+        Vector3 cell = Pathing.NoteArray[1, 5].worldPos;
+        AI0 walker = Enemy<AI0>();
+        AI3 chaser = Enemy<AI3>();
+        GM_L.player.position = cell;
+        walker.transform.position = cell - new Vector3(0, 0.3f);
+        chaser.transform.position = cell - new Vector3(0, 0.3f);
+        Play.Frames(1);
+        walker.ListenPlayerAttack();
+        StandIn.Run(2);
+        Assert.Equal("F", chaser.curState);
+        Assert.True(Vector2.Distance(walker.transform.position, cell) <= 0.1f);
+        Play.NoErrors();
+    }
 }
