@@ -199,6 +199,7 @@ public static partial class Scenes
         eb.weaponId = 0;
         eb.reduceRate = 1;
         eb.rayRadius = 0.2f;
+        eb.ani = go.GetComponent<Animator>();
         Child("BulletTran", go.transform, 0, 0.3f);
         switch (kind)
         {

@@ -461,13 +461,14 @@ public class GM_L : MonoBehaviour {
             Destroy(tempGo);
         }
         Awake();
-        Skill.InitializedSkill();
         StartCoroutine(CreateMapOver());
     }
     IEnumerator CreateMapOver(){
         CreateMap._CreateMap.CreateRestartMap();
-        // Waits one frame between rebuilding the map and raising the map-created event.
+        // Waits one frame between rebuilding the map and raising the map-created event; by then the
+        // old player and its cooldown are gone.
         yield return 0;
+        Skill.InitializedSkill();
         CreateMap._CreateMap.MapCreatedOver();
     }
 }

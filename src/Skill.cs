@@ -23,7 +23,7 @@ public class Skill : MonoBehaviour
         skill = GameObject.Find("Canvas").transform.Find("Skill").GetComponent<Button>();
         cdSlider = skill.transform.GetComponentInChildren<Slider>();
         skill.gameObject.SetActive(true);
-        // Each call to Start adds another listener.
+        skill.onClick.RemoveAllListeners();
         skill.onClick.AddListener(OnClick);
     }
 

@@ -268,5 +268,13 @@ public class LevelJobTests
         Assert.Equal(2, GM_L.enemys.Count);
         Play.Frames(1);
         Assert.Single(GM_L.enemys);
+
+        // Held while the next level loads, before its enemies are set up: each dies once.
+        Play.Click("Canvas/Menu");
+        Play.Click("Canvas/SettingPanel/MainMenu");
+        Play.EnterLevel(3);
+        Assert.Empty(GM_L.enemys);
+        Assert.Equal(3, GM_L.killEnemyNum);
+        Play.NoErrors();
     }
 }

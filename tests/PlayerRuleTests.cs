@@ -120,6 +120,7 @@ public class PlayerRuleTests
         StandIn.Release(Play.Find("Canvas/BulletStrick0"));
         GM_L.enemys[0].OnDamage(10);
         GM_L.player.position += new Vector3(1, 1);
+        Play.Click("Canvas/Skill");
 
         Play.Click("Canvas/Menu");
         Assert.Equal(0f, Time.timeScale);
@@ -130,6 +131,7 @@ public class PlayerRuleTests
 
         Play.Click("Canvas/Menu");
         Play.Click("Canvas/SettingPanel/Restart");
+        Assert.Equal(0f, Play.Find("Canvas/Skill/Slider").GetComponent<Slider>().value);
         StandIn.Run(1);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(start, GM_L.player.position);
@@ -137,6 +139,7 @@ public class PlayerRuleTests
         EnemyBase enemy = Assert.Single(GM_L.enemys);
         Assert.Equal(enemy.maxHp, enemy.hp);
         Assert.Single(Play.All<PlayersBase>());
+        Play.Click("Canvas/Skill");
         Play.NoErrors();
     }
 
