@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -14,7 +15,10 @@ public class ChallengePoint : MonoBehaviour
 	//各挑战难度对应的地图集
 	public static int[,] mapArray;
 
-	public int num;
+	// The map scene is built anew on each visit, so the defeats of each pending challenge are kept
+	// by its level, whatever was played in between.
+	static Dictionary<int, int> defeats = new Dictionary<int, int>();
+	public int num { get { defeats.TryGetValue(level, out int n); return n; } set { defeats[level] = value; } }
 	public int id;
 	public int level;
 
@@ -47,12 +51,6 @@ public class ChallengePoint : MonoBehaviour
 	{
 		SoundsManage._SoundsManage.OnLevel();
 
-		// The map scene is built anew on each visit, so the defeat count of the same challenge
-		// comes over from the button it was counted on.
-		if (GM_Map.curCha is ChallengePoint last && last.level == level)
-		{
-			num = last.num;
-		}
 		GM_Map.curCha = this;
 		GM_L.difficultValue = level;
 

@@ -6,9 +6,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class EndlessRewardWeapon
 {
-    public static List<int>[] arr = new List<int>[]
-    {
-        new List<int> { 8 }, new List<int> { 8 }, new List<int> { 8 }, new List<int> { 8 }, new List<int> { 8 },
-        new List<int> { 9 }, new List<int> { 9 }, new List<int> { 9 }, new List<int> { 9 }, new List<int> { 9 }
-    };
+    /// <summary>
+    /// A new game fills the tiers; they are saved and loaded with the rest of GameInformation.
+    /// </summary>
+    public static List<int>[] arr = new List<int>[10];
 }

@@ -144,9 +144,7 @@ public class GM_L : MonoBehaviour {
                 }else{
                     incrs=new List<Incubator>(incubators);
                     hpAdd+=perTimeAddNum;
-                    // The exclusive upper bound of Random.Range(int,int) together with
-                    // GetUpperBound means the last boss in the array is never picked.
-                    var go=Instantiate(CreateMapManage.Singleton.bosses[Random.Range(0,CreateMapManage.Singleton.bosses.GetUpperBound(0))],bossPos,Quaternion.identity);
+                    var go=Instantiate(CreateMapManage.Singleton.bosses[Random.Range(0,CreateMapManage.Singleton.bosses.Length)],bossPos,Quaternion.identity);
                     restartAllBreaks.Add(go);
                 }
                 yield return  new WaitForSeconds(5);
@@ -222,6 +220,7 @@ public class GM_L : MonoBehaviour {
                 // incubators, and the win is checked when the list empties after the second one.
                 if(time>=2){
                     GameInformation.challenges.Remove(GM_Map.curCha.level);
+                    GM_Map.curCha.num=0;
                     isGameOver=true;
                     playerBase.StopAllCoroutines();
                     var win=Instantiate(winPenal);
@@ -281,6 +280,7 @@ public class GM_L : MonoBehaviour {
         GM_Map.curCha.num++;
         if(GM_Map.curCha.num==3){
             GameInformation.challenges.Remove(GM_Map.curCha.level);
+            GM_Map.curCha.num=0;
         }
         isGameOver=true;
         playerBase.StopAllCoroutines();

@@ -77,6 +77,11 @@ public static class GameInformation
         gemWeapons = new List<int> { 5, 6 };
         challenges = new List<int>();
         RandomRewardWeapons = new List<int> { 7 };
+        for (int i = 0; i < EndlessRewardWeapon.arr.Length; i++)
+        {
+            // Tiers 0 to 4 award weapon 8, the later ones weapon 9.
+            EndlessRewardWeapon.arr[i] = new List<int> { i < 5 ? 8 : 9 };
+        }
         levels = new List<LevelInfo> { new LevelInfo(0, false, false, false, false) };
         jsInfos = new JsInfo[] { SettingInfo.defaultBs0, SettingInfo.defaultBs1, SettingInfo.defaultMs };
         isTutorial = true;
@@ -116,6 +121,10 @@ public static class GameInformation
         gemWeapons = new List<int>(PlayerPrefsX.GetIntArray("gemWeapons"));
         challenges = new List<int>(PlayerPrefsX.GetIntArray("challenges"));
         RandomRewardWeapons = new List<int>(PlayerPrefsX.GetIntArray("RandomRewardWeapons"));
+        for (int i = 0; i < EndlessRewardWeapon.arr.Length; i++)
+        {
+            EndlessRewardWeapon.arr[i] = new List<int>(PlayerPrefsX.GetIntArray("EndlessRewardWeapons" + i));
+        }
         levels = new List<LevelInfo>(PlayerPrefsX.GetArray<LevelInfo>("levels"));
         jsInfos = PlayerPrefsX.GetArray<JsInfo>("jsInfos");
         int[] flags = PlayerPrefsX.GetIntArray("flags");
@@ -147,6 +156,10 @@ public static class GameInformation
         PlayerPrefsX.SetIntArray("gemWeapons", gemWeapons.ToArray());
         PlayerPrefsX.SetIntArray("challenges", challenges.ToArray());
         PlayerPrefsX.SetIntArray("RandomRewardWeapons", RandomRewardWeapons.ToArray());
+        for (int i = 0; i < EndlessRewardWeapon.arr.Length; i++)
+        {
+            PlayerPrefsX.SetIntArray("EndlessRewardWeapons" + i, EndlessRewardWeapon.arr[i].ToArray());
+        }
         PlayerPrefsX.SetArray("levels", levels.ToArray());
         PlayerPrefsX.SetArray("jsInfos", jsInfos);
         PlayerPrefsX.SetIntArray("flags", isTutorial ? 1 : 0, isHowToUseTwoWeapon ? 1 : 0, isEndlessOpen ? 1 : 0,

@@ -14,9 +14,7 @@ public class Incubator : MonoBehaviour {
     //产生怪物
     public void CreateEnemy(bool tempIsRandom=false){
         if(tempIsRandom){
-            // Random.Range's exclusive bound combined with GetUpperBound means the last enemy
-            // prefab never spawns here.
-            var r=UnityEngine.Random.Range(0,CreateMapManage.Singleton.enemyPres.GetUpperBound(0));
+            var r=UnityEngine.Random.Range(0,CreateMapManage.Singleton.enemyPres.Length);
             var go=Instantiate(CreateMapManage.Singleton.enemyPres[r],transform.position,Quaternion.identity);
             GM_L.restartAllBreaks.Add(go);
         }

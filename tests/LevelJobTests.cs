@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -185,8 +186,11 @@ public class LevelJobTests
         }
         Assert.Empty(EndlessRewardWeapon.arr[0]);
         Assert.Contains(GameInformation.knapWeapons, w => w.id == tierWeapon);
-        EndlessRewardWeapon.arr[0].Add(tierWeapon);
         Play.NoErrors();
+        // The emptied tier is kept with the progress, over the full one a new process begins with.
+        EndlessRewardWeapon.arr[0].Add(tierWeapon);
+        Play.Start(fresh: false);
+        Assert.Empty(EndlessRewardWeapon.arr[0]);
     }
 
     [Fact]
@@ -201,12 +205,14 @@ public class LevelJobTests
         Play.WaitLoaded();
         Assert.True(GM_L.incubators.Count >= 26);
 
+        HashSet<string> seen = new HashSet<string>();
         for (int wave = 1; wave <= 10; wave++)
         {
             StandIn.Run(5.2f);
             Assert.Equal(string.Format("第{0}波", wave), Play.Text("Canvas/TimeCount"));
             Assert.Equal(wave == 10, Play.All<EnemyBase>().Any(eb => eb.name.StartsWith("Boss")));
             Assert.Equal(wave < 10 ? 8 + (wave - 1) * 2 : GM_L.incubators.Count + 1, GM_L.enemys.Count);
+            seen.UnionWith(GM_L.enemys.Select(eb => eb.name));
             StandIn.HoldKey(KeyCode.Space, true);
             while (GM_L.enemys.Count > 0)
             {
@@ -214,6 +220,9 @@ public class LevelJobTests
             }
             StandIn.HoldKey(KeyCode.Space, false);
         }
+        // Spawns and bosses are picked from every prefab, the last of each included.
+        Assert.Contains("AI7(Clone)", seen);
+        Assert.Contains("Boss1(Clone)", seen);
         GM_L.playerBase.OnDamage(1000000);
         StandIn.Run(6);
         int kills = GM_L.killEnemyNum;

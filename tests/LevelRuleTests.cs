@@ -31,28 +31,25 @@ public class LevelRuleTests
     }
 
     [Fact]
-    public void ThreeDefeatsInTheSameChallengeRemoveIt()
+    public void ThreeDefeatsOfAChallengeRemoveItWhateverIsPlayedBetween()
     {
         Play.Start();
-        GameInformation.challenges.Add(1);
-        for (int defeat = 1; defeat <= 3; defeat++)
+        GameInformation.challenges.AddRange(new[] { 1, 2 });
+        Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
+        // The challenge of level 1 is lost once, then that of level 2, then that of level 1 twice more.
+        foreach (int button in new[] { 0, 1, 0, 0 })
         {
-            if (defeat == 1)
-            {
-                Play.Click("Canvas/PanelKnapsack/ViewPort/Contents/KnapItemPre(Clone)[0]/BtnEquip");
-            }
             Play.Click("Canvas/Map");
-            Assert.True(Play.Find("Canvas/Challenges/0").activeSelf);
-            Play.Click("Canvas/Challenges/0");
+            Play.Click("Canvas/Challenges/" + button);
             Play.WaitLoaded();
             GM_L.playerBase.OnDamage(1000);
             // The first wave is due after 2 seconds; the defeat is seen after it.
             StandIn.Run(3);
             Play.Click("Canvas/DefeatPanelPre(Clone)/DefeatPanel/Back");
         }
-        Assert.Empty(GameInformation.challenges);
+        Assert.Equal(new[] { 2 }, GameInformation.challenges);
         Play.Click("Canvas/Map");
-        Assert.False(Play.Find("Canvas/Challenges/0").activeSelf);
+        Assert.False(Play.Find("Canvas/Challenges/1").activeSelf);
     }
 
     [Fact]
