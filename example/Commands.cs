@@ -91,7 +91,8 @@ public static class Commands
         }
     }
 
-    /// <summary>What a player would see: texts, buttons, sticks and sliders on screen, then the player and the enemies.</summary>
+    /// <summary>What a player would see: texts, buttons, sticks and sliders on screen, then the player, the enemies,
+    /// the bullets in flight and the ammo pickups.</summary>
     public static string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -101,12 +102,12 @@ public static class Commands
             sb.Append(" (time scale ").Append(F(Time.timeScale)).Append(")");
         }
         List<string> actors = new List<string>();
-        List<string> enemies = new List<string>();
+        List<string> world = new List<string>();
         foreach (GameObject root in new List<GameObject>(StandIn.Roots))
         {
-            ShowTree(root, Segment(root, new List<GameObject>(StandIn.Roots)), sb, actors, enemies);
+            ShowTree(root, Segment(root, new List<GameObject>(StandIn.Roots)), sb, actors, world);
         }
-        actors.AddRange(enemies);
+        actors.AddRange(world);
         foreach (string a in actors)
         {
             sb.Append('\n').Append(a);
@@ -114,7 +115,7 @@ public static class Commands
         return sb.ToString();
     }
 
-    static void ShowTree(GameObject go, string path, StringBuilder sb, List<string> players, List<string> enemies)
+    static void ShowTree(GameObject go, string path, StringBuilder sb, List<string> players, List<string> world)
     {
         if (!go.activeInHierarchy)
         {
@@ -139,7 +140,7 @@ public static class Commands
                 bool on = im == null || im.raycastTarget;
                 sb.Append("\nclickable ").Append(path).Append(on ? "" : " (locked)");
             }
-            if (go.GetComponent<IDragHandler>() != null)
+            if (go.GetComponent<IDragHandler>() != null && go.GetComponent<Slider>() == null)
             {
                 sb.Append("\nstick ").Append(path).Append(" at ").Append(Pos(StandIn.CanvasPosition(rt)));
             }
@@ -157,12 +158,20 @@ public static class Commands
         else if (go.tag == "Enemy" && go.GetComponent<EnemyBase>() != null)
         {
             EnemyBase e = go.GetComponent<EnemyBase>();
-            enemies.Add(string.Format("enemy {0} at {1} hp {2}/{3}", path, Pos(go.transform.position), F(e.hp), F(e.maxHp)));
+            world.Add(string.Format("enemy {0} at {1} hp {2}/{3}", path, Pos(go.transform.position), F(e.hp), F(e.maxHp)));
+        }
+        else if (go.GetComponent<Bullet>() != null || go.GetComponent<EnemyBullet>() != null)
+        {
+            world.Add(string.Format("bullet {0} at {1}", path, Pos(go.transform.position)));
+        }
+        else if (go.GetComponent<RewardBullet>() != null)
+        {
+            world.Add(string.Format("pickup {0} at {1}", path, Pos(go.transform.position)));
         }
         List<GameObject> kids = Children(go);
         foreach (GameObject kid in kids)
         {
-            ShowTree(kid, path + "/" + Segment(kid, kids), sb, players, enemies);
+            ShowTree(kid, path + "/" + Segment(kid, kids), sb, players, world);
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Registers the scenes, loads the main menu, then runs typed commands from stdin until EOF or
-/// until the game quits. Progress is kept in the file named by PLAYERPREFS_FILE.
+/// until the game quits, and closes the game. Progress is kept in the file named by PLAYERPREFS_FILE.
 /// </summary>
 public static class Program
 {
@@ -34,6 +34,8 @@ public static class Program
             }
             PrintErrors();
         }
+        StandIn.Quit();
+        PrintErrors();
     }
 
     static void PrintErrors()

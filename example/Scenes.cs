@@ -74,6 +74,7 @@ public static partial class Scenes
     static Slider Bar(string name, Transform parent, float x, float y, float max, float value)
     {
         Slider s = UI(name, parent, x, y, typeof(Slider)).GetComponent<Slider>();
+        Size(s.gameObject, 160, 20);
         s.maxValue = max;
         s.value = value;
         return s;

@@ -332,6 +332,14 @@ public class GM_MM : MonoBehaviour
 		Application.Quit();
 	}
 
+	/// <summary>
+	/// 关闭游戏时保存
+	/// </summary>
+	void OnApplicationQuit()
+	{
+		GameInformation.Save();
+	}
+
 	public void OnAdvertisement()
 	{
 

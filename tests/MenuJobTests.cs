@@ -231,7 +231,9 @@ public class MenuJobTests
         Play.Click(stick + "/Bigger");
         Play.Click(stick + "/Smaller");
         Assert.Equal(1.1f, rt.localScale.x, 3);
-        Play.Find(stick + "/AlphaSlider").GetComponent<Slider>().value = 0.8f;
+        // The slider is 160 wide and at 0.5: 48 to the right of its middle is 0.8.
+        StandIn.Drag(Play.Find(stick + "/AlphaSlider"), new Vector2(48, 0));
+        StandIn.Release(Play.Find(stick + "/AlphaSlider"));
         Assert.Equal(0.8f, Play.Find(stick).GetComponent<Image>().color.a, 3);
 
         Play.Click("Canvas/SystemPanel/MoveStrick/Bigger");
@@ -297,6 +299,12 @@ public class MenuJobTests
         Assert.Equal(1, Cards(Knap));
         Play.Start(fresh: false);
         Assert.Equal(1000, GameInformation.gold);
+
+        // Closing the game from the main menu keeps what was bought since.
+        Play.Click(Shop + "ShopItemPre(Clone)[0]/Buy");
+        StandIn.Quit();
+        Play.Start(fresh: false);
+        Assert.Equal(700, GameInformation.gold);
         Play.NoErrors();
     }
 }

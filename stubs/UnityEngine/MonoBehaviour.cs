@@ -134,7 +134,7 @@ namespace UnityEngine
     /// <summary>The message methods of a behaviour type: private or public, the most derived declaration first.</summary>
     internal sealed class Messages
     {
-        internal MethodInfo Awake, Start, Update, OnDestroy, OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D, OnCollisionStay2D;
+        internal MethodInfo Awake, Start, Update, OnDestroy, OnApplicationQuit, OnTriggerEnter2D, OnTriggerStay2D, OnTriggerExit2D, OnCollisionStay2D;
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
         internal static Messages For(Type type)
@@ -146,6 +146,7 @@ namespace UnityEngine
                 Start = Find(type, "Start", null),
                 Update = Find(type, "Update", null),
                 OnDestroy = Find(type, "OnDestroy", null),
+                OnApplicationQuit = Find(type, "OnApplicationQuit", null),
                 OnTriggerEnter2D = Find(type, "OnTriggerEnter2D", typeof(Collider2D)),
                 OnTriggerStay2D = Find(type, "OnTriggerStay2D", typeof(Collider2D)),
                 OnTriggerExit2D = Find(type, "OnTriggerExit2D", typeof(Collider2D)),

@@ -231,6 +231,13 @@ namespace UnityEngine
             PlayerPrefs.Reload();
         }
 
+        /// <summary>The game is closed, as by a player: OnApplicationQuit on every awake behaviour of an active object.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in World.behaviours.ToArray())
+                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy) b.Send(b.msgs.OnApplicationQuit, "OnApplicationQuit");
+        }
+
         public static void Seed(int seed) => Random.rng = new System.Random(seed);
 
         /// <summary>The sum of the anchoredPositions of t and its ancestors below the root (the canvas).</summary>

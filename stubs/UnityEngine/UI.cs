@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -40,8 +41,11 @@ namespace UnityEngine.UI
         public UnityEvent onClick { get => m_OnClick; set => m_OnClick = value; }
     }
 
-    /// <summary>The value stays within 0..maxValue; a change (also by a lower maxValue) fires onValueChanged.</summary>
-    public class Slider : Selectable
+    /// <summary>
+    /// The value stays within 0..maxValue; a change (also by a lower maxValue) fires onValueChanged. A drag
+    /// moves it with the pointer along the slider's width (sizeDelta.x, centred on its canvas position).
+    /// </summary>
+    public class Slider : Selectable, IDragHandler
     {
         [SerializeField] float m_MaxValue = 1;
         [SerializeField] float m_Value;
@@ -65,6 +69,13 @@ namespace UnityEngine.UI
                 m_Value = v;
                 m_OnValueChanged.Invoke(v);
             }
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            float width = GetComponent<RectTransform>().sizeDelta.x;
+            if (interactable && width > 0)
+                value = ((Input.mousePosition.x - StandIn.CanvasPosition(transform).x) / width + 0.5f) * maxValue;
         }
     }
 }
