@@ -98,7 +98,7 @@ public class EnemyBase : MonoBehaviour
 
         // Initialize runs here only for enemies created this way; summoned ones are initialized by
         // their summoner before Start.
-        if (GM_L.isNextTimeCreate)
+        if (GM_L.isNextTimeCreate && summomer == null)
 
         {
 

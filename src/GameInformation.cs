@@ -79,9 +79,12 @@ public static class GameInformation
         RandomRewardWeapons = new List<int> { 7 };
         for (int i = 0; i < EndlessRewardWeapon.arr.Length; i++)
         {
-            // Tiers 0 to 4 award weapon 8, the later ones weapon 9.
-            EndlessRewardWeapon.arr[i] = new List<int> { i < 5 ? 8 : 9 };
+            EndlessRewardWeapon.arr[i] = new List<int>();
         }
+        // Each reward weapon stands in one tier only, so a game awards it once: tier 0 weapon 8,
+        // tier 5 weapon 9.
+        EndlessRewardWeapon.arr[0].Add(8);
+        EndlessRewardWeapon.arr[5].Add(9);
         levels = new List<LevelInfo> { new LevelInfo(0, false, false, false, false) };
         jsInfos = new JsInfo[] { SettingInfo.defaultBs0, SettingInfo.defaultBs1, SettingInfo.defaultMs };
         isTutorial = true;

@@ -169,6 +169,9 @@ public class LevelJobTests
 
         // A fallen endless run gives the first weapon of its tier (tier 0 before ten waves).
         GameInformation.isEndlessOpen = true;
+        // Each reward weapon stands in one tier only, so a game awards it once.
+        List<int> tiered = EndlessRewardWeapon.arr.SelectMany(tier => tier).ToList();
+        Assert.Equal(tiered.Count, tiered.Distinct().Count());
         int tierWeapon = EndlessRewardWeapon.arr[0][0];
         for (int tries = 0; tries < 30 && EndlessRewardWeapon.arr[0].Count > 0; tries++)
         {
@@ -213,6 +216,16 @@ public class LevelJobTests
             Assert.Equal(wave == 10, Play.All<EnemyBase>().Any(eb => eb.name.StartsWith("Boss")));
             Assert.Equal(wave < 10 ? 8 + (wave - 1) * 2 : GM_L.incubators.Count + 1, GM_L.enemys.Count);
             seen.UnionWith(GM_L.enemys.Select(eb => eb.name));
+            AI7 summoner = GM_L.enemys.OfType<AI7>().FirstOrDefault();
+            if (wave > 1 && summoner != null)
+            {
+                // A helper summoned in a later wave is initialized once, by its summoner, and its
+                // Start runs to the end.
+                StandIn.Run(summoner.summomInterval * 2 + 0.5f);
+                Assert.NotEmpty(summoner.summomList);
+                Assert.All(summoner.summomList, go => Assert.Contains(go, GM_L.restartAllBreaks));
+                Play.NoErrors();
+            }
             StandIn.HoldKey(KeyCode.Space, true);
             while (GM_L.enemys.Count > 0)
             {
