@@ -141,11 +141,13 @@ public class AI0 : EnemyBase//巡逻怪
     IEnumerator OnFind()//找玩家
     {
         // A null path means the player is unreachable, so the enemy goes back to patrolling
-        // instead of searching.
+        // instead of searching, a frame later, once its starter has added F.
         List<Note> noteList = Pathing.GetPath(transform.position,player.position,false);//获取到玩家的路径
 
         if (noteList == null)
         {
+            yield return 0;
+
             curCor.Add("P",StartCoroutine(OnPatrol()));//巡逻怪
 
             curCor.Remove("F");
@@ -171,7 +173,7 @@ public class AI0 : EnemyBase//巡逻怪
                 {
                     RaycastHit2D rh2d = Physics2D.CircleCast(transform.position+unitV*0.5f, rayRadius, unitV, enemyDistanceToPlayer, obstacle);
 
-                    if (rh2d.transform.tag == "Player")//看到玩家了
+                    if (rh2d && rh2d.transform.tag == "Player")//看到玩家了
                     {
                         curCor.Add("A",StartCoroutine(OnAttack()));//攻击
 

@@ -116,10 +116,10 @@ public class AI2 : EnemyBase//守护怪
             }
             else//玩家子弹没了，回去巡逻
             {
-                // Guarding ends only when no player bullets remain, and ListenIsOnGuard is not
-                // restarted here, so this enemy will not guard again until it recovers from a
-                // dizzy spell.
+                // Guarding ends only when no player bullets remain; the listener starts again, so
+                // the next bullet in range is guarded against too.
                 curCor = StartCoroutine(OnPatrol());
+                guardCor = StartCoroutine(ListenIsOnGuard());
                 yield break;
             }
         }

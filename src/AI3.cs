@@ -62,7 +62,7 @@ public class AI3 : EnemyBase//巡逻怪
             // the attack even outside alertDistance.
             RaycastHit2D rh2d = Physics2D.CircleCast(transform.position + unitV * 0.5f, rayRadius, unitV, enemyDistanceToPlayer, obstacle);
 
-            if (rh2d.transform.tag == "Player")//玩家走近了，而且没被挡住
+            if (rh2d && rh2d.transform.tag == "Player")//玩家走近了，而且没被挡住
             {
                 StartCoroutine(OnMoveAttack());
                 yield break;
@@ -209,7 +209,7 @@ public class AI3 : EnemyBase//巡逻怪
 
                 RaycastHit2D rh2d = Physics2D.CircleCast(transform.position + unitV * 0.5f, rayRadius, unitV, enemyDistanceToPlayer, obstacle);
 
-                if (rh2d.transform.tag == "Player")//看到玩家了
+                if (rh2d && rh2d.transform.tag == "Player")//看到玩家了
                 {
                     StartCoroutine(OnMoveAttack());
                     yield break;

@@ -70,13 +70,12 @@ public class AI5 : EnemyBase
 
                 {
 
-                    // The cast only hits layer 8, so rh2d.transform is null when nothing is hit
-                    // and reading its tag would throw.
+                    // The cast only hits layer 8, so rh2d.transform is null when nothing is hit.
                     RaycastHit2D rh2d = Physics2D.CircleCast(transform.position, 0.3f, unitV, enemyDistanceToPlayer, 1 << 8);
 
 
 
-                    if (rh2d.transform.tag == "Player")
+                    if (rh2d && rh2d.transform.tag == "Player")
 
                     {
 
@@ -124,7 +123,7 @@ public class AI5 : EnemyBase
 
 
 
-                if (rh2d.transform.tag == "Player")
+                if (rh2d && rh2d.transform.tag == "Player")
 
                 {
 
@@ -195,7 +194,7 @@ public class AI5 : EnemyBase
 
 
 
-                        if (rh2d.transform.tag == "Player")
+                        if (rh2d && rh2d.transform.tag == "Player")
 
                         {
 
@@ -215,6 +214,9 @@ public class AI5 : EnemyBase
                 if (isSame) break;
 
             }
+
+            // A walked list is not walked again; the enemy waits for the next repath.
+            noteList = new List<Note>();
 
         }
 

@@ -149,7 +149,7 @@ public class AI6 : EnemyBase
 
 
 
-                        if (rh2d.transform.tag == "Player")
+                        if (rh2d && rh2d.transform.tag == "Player")
 
                         {
 
@@ -168,6 +168,8 @@ public class AI6 : EnemyBase
                 if (isSame) break;
 
             }
+
+            noteList = new List<Note>();
 
         }
 

@@ -21,8 +21,7 @@ public class Bomb : CanBreak
 		if(hp <= 0f)
 		{
 			UnityEngine.Object.Instantiate(Resources.Load("Prefabs/BombBoom"), base.transform.position, Quaternion.identity);
-			// The enemy layer hits and the GM_L.enemys loop can both match the same enemy, so it
-			// can be damaged twice.
+			// The GM_L.enemys loop skips the enemies that the enemy layer hits, so none is damaged twice.
 			var hits = Physics2D.CircleCastAll (transform.position, radius, Vector2.zero, float.PositiveInfinity, enemyMask);
 			foreach (var hit in hits) {
 				hit.transform.GetComponent<EnemyBase> ().OnDamage (damage);
@@ -36,7 +35,7 @@ public class Bomb : CanBreak
 			}
 
 			foreach (var x in GM_L.enemys) {
-				if (x != null && Vector2.Distance (x.transform.position, transform.position) <= radius) {
+				if (x != null && Vector2.Distance (x.transform.position, transform.position) <= radius && !Array.Exists (hits, hit => hit.transform == x.transform)) {
 					x.OnDamage (damage);
 				}
 			}

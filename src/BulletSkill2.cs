@@ -71,9 +71,8 @@ public class BulletSkill2 : MonoBehaviour
                 return;
             }
 
-            // The first remaining enemy is the baseline, so it can never become the target itself;
-            // only enemies strictly closer and inside maxBounceDis qualify.
-            float tempDis = Vector2.Distance(c.transform.position, restEnemies[0].transform.position);
+            // The nearest remaining enemy inside maxBounceDis becomes the target.
+            float tempDis = maxBounceDis;
 			foreach (EnemyBase eb in restEnemies)//从剩余的敌人中搜索最近的位置
 			{
 				dis = Vector2.Distance(c.transform.position, eb.transform.position);

@@ -39,6 +39,11 @@ public class BulletSkill4 : MonoBehaviour
 			if (c.tag == "Player" && GM_L.canAttackPlayer)
 			{
 				EnemyBullet e = transform.GetComponent<EnemyBullet>();
+				// If the enemy that fired is gone, nothing happens.
+				if (e.curEnemy == null)
+				{
+					return;
+				}
 				// Unlike poison, a hit while the boost runs does nothing; the running boost is not
 				// refreshed.
 				if (!e.curEnemy.curEffects.ContainsKey(effect))

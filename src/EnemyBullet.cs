@@ -141,7 +141,7 @@ public class EnemyBullet : MonoBehaviour
         List<Note> path = tempNoteList;
         bool canControl = true;
         // Steering ends after the weapon's controlTime plus any extra time given.
-        StartCoroutine(Universal.ToCountDown(wea.controlTime + tempAddControlTime, () =>
+        Coroutine controlCountDown = StartCoroutine(Universal.ToCountDown(wea.controlTime + tempAddControlTime, () =>
         {
             canControl = false;
         }));
@@ -167,15 +167,15 @@ public class EnemyBullet : MonoBehaviour
                 if (!canControl || rh2d.transform.tag == "Player")
                 {
                     lastUnitV = (player.position - transform.position).normalized;
-                    // Also stops the countdown, so no stale callback runs later.
-                    StopAllCoroutines();
+                    // Stops the countdown, so no stale callback runs later; the trail goes on.
+                    StopCoroutine(controlCountDown);
                     StartCoroutine(OutControl());
                     yield break;
                 }
             }
         }
         // After the last node the bullet flies straight along the last vector.
-        StopAllCoroutines();
+        StopCoroutine(controlCountDown);
         StartCoroutine(OutControl());
     }
 

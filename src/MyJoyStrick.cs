@@ -79,8 +79,8 @@ public class MyJoyStrick : MonoBehaviour, IDragHandler, IEventSystemHandler, IEn
 	public virtual void OnDrag(PointerEventData eventData)
 	{
 		isDrag = true;
-		// Reads the touch by pointerId, so this only works with touch input, not mouse drags.
-		this.touch = Input.GetTouch(eventData.pointerId);	//获取触屏
+		// The pointer's own position, which stays right when another finger lifts first.
+		this.touch.position = eventData.position;	//获取触屏
 
 		//将触点屏幕坐标转为画布内的局部坐标
 		RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas, touch.position, eventData.enterEventCamera, out uguiPos);

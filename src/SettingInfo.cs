@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -57,21 +58,21 @@ public class JsInfo : IAssigedWithString
     }
 
     /// <summary>
-    /// Parses the "x,y,size,alpha" format written by ToString; fewer than four parts throws, and
-    /// float.Parse follows the current culture.
+    /// Parses the "x,y,size,alpha" format written by ToString; fewer than four parts throws. Both
+    /// use the invariant culture, so a decimal comma never adds parts.
     /// </summary>
     object IAssigedWithString.AssigedWithString(string tempString)
     {
         string[] tempStrings = tempString.Split(',');
         JsInfo tempJsInfo = new JsInfo(
-                        new Vector2(float.Parse(tempStrings[0]), float.Parse(tempStrings[1])),
-                        float.Parse(tempStrings[2]),
-                        float.Parse(tempStrings[3]));
+                        new Vector2(float.Parse(tempStrings[0], CultureInfo.InvariantCulture), float.Parse(tempStrings[1], CultureInfo.InvariantCulture)),
+                        float.Parse(tempStrings[2], CultureInfo.InvariantCulture),
+                        float.Parse(tempStrings[3], CultureInfo.InvariantCulture));
         return tempJsInfo;
     }
 
     public override string ToString()
     {
-        return string.Format("{0},{1},{2},{3}",pos.x,pos.y,size,alpha);
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}",pos.x,pos.y,size,alpha);
     }
 }

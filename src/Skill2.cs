@@ -159,6 +159,7 @@ public class Skill2 : Skill
                     v = ms.lastUnitV;
 
                     GameObject go = (GameObject)Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
+                    GM_L.restartAllBreaks.Add(go);
                     Bullet b = go.GetComponent<Bullet>();
                     b.Initialize(ws0.curWea, v, false);
 

@@ -28,12 +28,13 @@ public class EnemyRuleTests
     }
 
     /// <summary>
-    /// A pistol bullet flying from a point along a direction, listed as BulletStrick lists the bullets it fires.
+    /// A bullet of the weapon (the pistol by default) flying from a point along a direction, listed as BulletStrick lists the bullets it fires.
     /// </summary>
-    static GameObject Shoot(Vector3 from, Vector3 dir)
+    static GameObject Shoot(Vector3 from, Vector3 dir, int weapon = 0)
     {
-        GameObject go = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Bullets/PlayerBulletPre手枪"), from, Quaternion.identity);
-        go.GetComponent<Bullet>().Initialize(Weapons._weapons[0], dir, false);
+        Weapon wea = Weapons._weapons[weapon];
+        GameObject go = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Bullets/PlayerBulletPre" + wea.weaponType), from, Quaternion.identity);
+        go.GetComponent<Bullet>().Initialize(wea, dir, false);
         GM_L.playerBullets.Add(go);
         return go;
     }
@@ -53,7 +54,7 @@ public class EnemyRuleTests
     }
 
     [Fact]
-    public void GuardIsStunnedWhenItsShieldIsHit()
+    public void GuardIsStunnedWhenItsShieldIsHitAndGuardsEveryBullet()
     {
         Open(7);
         AI2 guard = Enemy<AI2>();
@@ -64,6 +65,16 @@ public class EnemyRuleTests
         Assert.Equal(guard.maxHp, guard.hp);
         StandIn.Run(guard.DizzyTime);
         Assert.False(guard.isDizzy);
+
+        // A guarded bullet that ends on another enemy leaves the guard listening for the next one.
+        Vector3 at = guard.transform.position;
+        GM_L.enemys.First(eb => !(eb is AI2)).transform.position = at + new Vector3(-1.4f, 0);
+        Shoot(at + new Vector3(-0.9f, 0), new Vector3(-1, 0));
+        StandIn.Run(0.5f);
+        Assert.False(guard.isDizzy);
+        Shoot(guard.transform.position + new Vector3(0, 0.9f), new Vector3(0, 1));
+        StandIn.Run(0.3f);
+        Assert.True(guard.isDizzy);
         Play.NoErrors();
     }
 
@@ -132,7 +143,7 @@ public class EnemyRuleTests
         GM_L.player.position = bomb.transform.position + new Vector3(-1, 0);
         bomb.OnDamage(bomb.hp);
         Play.Frames(2);
-        Assert.True(near.hp <= 0);
+        Assert.Equal(near.maxHp - bomb.damage, near.hp);
         Assert.Equal(far.maxHp, far.hp);
         Assert.Equal(1000 - bomb.damage, GM_L.playerBase.hp);
         Assert.True(bomb == null);
@@ -172,6 +183,8 @@ public class EnemyRuleTests
         StandIn.Run(1.5f);
         Assert.True(GM_L.playerBase.hp < 1000);
         Assert.Equal(at, lurker.transform.position);
+        // A trail piece every half second, also once the steering has ended.
+        Assert.True(StandIn.Roots.Count(r => r.name == "BulletTrailerPre(Clone)") >= 2);
         Play.NoErrors();
     }
 
@@ -191,6 +204,78 @@ public class EnemyRuleTests
         StandIn.Run(2);
         Assert.Equal("F", chaser.curState);
         Assert.True(Vector2.Distance(walker.transform.position, cell) <= 0.1f);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void BouncingBulletTurnsToTheNearestOtherEnemy()
+    {
+        Open(1);
+        EnemyBase hit = GM_L.enemys[1];
+        EnemyBase next = GM_L.enemys[0];
+        next.transform.position = hit.transform.position + new Vector3(0, 1.5f);
+        // Weapon 4 bounces (BulletSkill2), added as BulletStrick adds it.
+        Shoot(hit.transform.position + new Vector3(-0.6f, 0), new Vector3(1, 0), 4).AddComponent(typeof(BulletSkill2));
+        StandIn.Run(1);
+        Assert.True(next.hp < next.maxHp);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void WalkerSearchesOnceAWayOpensToThePlayerItLostBehindWood()
+    {
+        Open(1);
+        // Level 1: wood at x 5 with the door at (5, 2); the walker stands right of the door.
+        AI0 walker = Enemy<AI0>();
+        walker.transform.position = Pathing.NoteArray[6, 2].worldPos;
+        Vector3 seen = Pathing.NoteArray[8, 2].worldPos;
+        Vector3 hidden = Pathing.NoteArray[4, 2].worldPos;
+        GM_L.player.position = seen;
+        StandIn.Run(0.5f);
+        // No way leads there yet, so the walker patrols.
+        GM_L.player.position = hidden;
+        StandIn.Run(0.5f);
+        GM_L.player.position = seen;
+        StandIn.Run(0.5f);
+        CanBreak wood = Play.All<CanBreak>().First(cb => cb.transform.position == Pathing.NoteArray[5, 1].worldPos);
+        wood.OnDamage(wood.hp);
+        Play.Frames(2);
+        GM_L.player.position = hidden;
+        Vector3 at = walker.transform.position;
+        StandIn.Run(0.5f);
+        Assert.NotEqual(at, walker.transform.position);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void EnemiesRightBesideThePlayerStillChaseIt()
+    {
+        // The sight casts start half a unit toward the player, past a player this close, and meet nothing.
+        Open(8);
+        // Level 8: the chaser patrols right of the wall at x 6, out of the player's sight.
+        AI3 chaser = Enemy<AI3>();
+        Vector3 cell = Pathing.NoteArray[8, 3].worldPos;
+        chaser.transform.position = cell + new Vector3(0.25f, 0);
+        GM_L.player.position = cell + new Vector3(0.2f, 0);
+        StandIn.Run(1);
+        Assert.Equal("F", chaser.curState);
+        Play.NoErrors();
+
+        AI0 walker = Enemy<AI0>();
+        cell = Pathing.NoteArray[8, 1].worldPos;
+        walker.transform.position = cell + new Vector3(0.25f, 0);
+        GM_L.player.position = cell + new Vector3(0.2f, 0);
+        Play.Frames(1);
+        walker.ListenPlayerAttack();
+        StandIn.Run(1);
+        Play.NoErrors();
+
+        Open(6);
+        AI6 bomber = Enemy<AI6>();
+        StandIn.Run(0.5f);
+        GM_L.player.position = bomber.transform.position + new Vector3(-0.05f, 0);
+        StandIn.Run(1);
+        Assert.True(bomber == null || bomber.hp <= 0);
         Play.NoErrors();
     }
 }

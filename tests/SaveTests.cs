@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -51,9 +52,13 @@ public class SaveTests
         GameInformation.isTutorial = false;
         GameInformation.isEndlessOpen = true;
         GameInformation.isFirstBomb = false;
+        // On a device whose decimal separator is a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
         GameInformation.Save();
 
         Play.Start(fresh: false);
+        CultureInfo.CurrentCulture = culture;
 
         Assert.Equal(1234.5f, GameInformation.gold);
         Assert.Equal(7, GameInformation.gem);

@@ -77,7 +77,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         /// <summary>Screen (canvas) position.</summary>
         public Vector2 position { get; set; }
     }
@@ -87,22 +86,16 @@ namespace UnityEngine
     /// <summary>Driven by the host: StandIn.Drag, Release, Click, MouseUp and HoldKey.</summary>
     public static class Input
     {
-        internal static readonly Dictionary<int, Vector2> touches = new Dictionary<int, Vector2>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static bool mouseUpNext, mouseUpNow;
 
         public static Vector3 mousePosition { get; internal set; }
-
-        /// <summary>The touch of that pointerId (as StandIn.Drag assigns them); a default Touch if none.</summary>
-        public static Touch GetTouch(int index) =>
-            touches.TryGetValue(index, out Vector2 p) ? new Touch { fingerId = index, position = p } : default;
 
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUpNow;
         public static bool GetKey(KeyCode key) => keys.Contains(key);
 
         internal static void Clear()
         {
-            touches.Clear();
             keys.Clear();
             mouseUpNext = mouseUpNow = false;
             mousePosition = Vector3.zero;

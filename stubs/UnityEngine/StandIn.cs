@@ -12,7 +12,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static readonly Dictionary<GameObject, int> pointers = new Dictionary<GameObject, int>();
 
         /// <summary>Exceptions caught from Awake, Start, Update, coroutines, messages and listeners (also printed to stderr).</summary>
         public static List<string> Errors { get; } = new List<string>();
@@ -150,7 +149,7 @@ namespace UnityEngine
                 }
                 else if (c is IPointerClickHandler h && raycast && (!(c is Behaviour be) || be.enabled))
                 {
-                    Call(c, () => h.OnPointerClick(new PointerEventData { pointerId = -1 }));
+                    Call(c, () => h.OnPointerClick(new PointerEventData()));
                     taken = true;
                 }
             }
@@ -161,36 +160,26 @@ namespace UnityEngine
         public static void MouseUp() => Input.mouseUpNext = true;
 
         /// <summary>
-        /// The pointer at go's canvas position + offset: sets Input.mousePosition and the touch of the
-        /// pointerId assigned to go (kept until Release), then calls OnDrag on go's IDragHandlers.
+        /// The pointer at go's canvas position + offset: sets Input.mousePosition, then calls OnDrag on
+        /// go's IDragHandlers with that position.
         /// </summary>
         public static void Drag(GameObject go, Vector2 offset)
         {
-            if (!pointers.TryGetValue(go, out int id))
-            {
-                id = 0;
-                while (pointers.ContainsValue(id)) id++;
-                pointers[go] = id;
-            }
             Vector2 p = CanvasPosition(go.transform) + offset;
-            Input.touches[id] = p;
             Input.mousePosition = p;
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
                 if (c is IDragHandler h && (!(c is Behaviour be) || be.enabled))
-                    Call(c, () => h.OnDrag(new PointerEventData { pointerId = id }));
+                    Call(c, () => h.OnDrag(new PointerEventData { position = p }));
         }
 
-        /// <summary>OnEndDrag on go's IEndDragHandlers; frees go's pointerId.</summary>
+        /// <summary>OnEndDrag on go's IEndDragHandlers.</summary>
         public static void Release(GameObject go)
         {
-            int id = pointers.TryGetValue(go, out int i) ? i : -1;
-            pointers.Remove(go);
-            Input.touches.Remove(id);
             if (!go.activeInHierarchy) return;
             foreach (Component c in go.components.ToArray())
                 if (c is IEndDragHandler h && (!(c is Behaviour be) || be.enabled))
-                    Call(c, () => h.OnEndDrag(new PointerEventData { pointerId = id }));
+                    Call(c, () => h.OnEndDrag(new PointerEventData()));
         }
 
         static void Call(Component c, Action a)
@@ -224,7 +213,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.time = 0;
             Input.Clear();
-            pointers.Clear();
             Errors.Clear();
             QuitRequested = false;
             SceneName = null;

@@ -134,8 +134,8 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        /// <summary>The touch of this pointer: Input.GetTouch(pointerId).</summary>
-        public int pointerId { get; set; }
+        /// <summary>Screen (canvas) position of the pointer.</summary>
+        public Vector2 position { get; set; }
         /// <summary>Null: the canvas is screen space.</summary>
         public Camera enterEventCamera { get; set; }
     }
