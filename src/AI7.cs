@@ -410,6 +410,9 @@ public class AI7 : EnemyBase
 
         {
 
+            // No corner had a cell, so the next flash measures the corners again.
+            isIni = false;
+
             print("找不到传送点，没有考虑会有这种情况出现");
 
         }
