@@ -168,7 +168,7 @@ public class AI7 : EnemyBase
 
                     // IDs are stored as negatives starting at -1, so Abs(id) - 1 is the prefab
                     // index; -1 maps to index 0.
-                    GameObject go = Instantiate(CreateMapManage.Singleton.enemyPres[Mathf.Abs(summomID) - 1], transform.position, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(CreateMapManage.Singleton.enemyPres[Mathf.Abs(summomID) - 1], transform.position, Quaternion.identity);
 
                     // The summoner must be set before Initialize and Start so Start halves the
                     // helper's hp and Die removes it from summomList.

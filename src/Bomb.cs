@@ -20,7 +20,7 @@ public class Bomb : CanBreak
 		base.OnDamage(tempDamage);
 		if(hp <= 0f)
 		{
-			UnityEngine.Object.Instantiate(Resources.Load("Prefabs/BombBoom"), base.transform.position, Quaternion.identity);
+			Instantiate(Resources.Load("Prefabs/BombBoom"), transform.position, Quaternion.identity);
 			// The GM_L.enemys loop skips the enemies that the enemy layer hits, so none is damaged twice.
 			var hits = Physics2D.CircleCastAll (transform.position, radius, Vector2.zero, float.PositiveInfinity, enemyMask);
 			foreach (var hit in hits) {

@@ -58,7 +58,7 @@ public class BulletSkill5 : MonoBehaviour
                     {
                         angle += (10 + ((i / 2) * 10));
                     }
-                    GameObject go = Instantiate(bulletPre, transform.position, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(bulletPre, transform.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
                     GM_L.playerBullets.Add(go);
                     Bullet goB = go.GetComponent<Bullet>();
@@ -98,7 +98,7 @@ public class BulletSkill5 : MonoBehaviour
                     {
                         angle += (10 + ((i / 2) * 10));
                     }
-                    GameObject go = Instantiate(Resources.Load<GameObject>("Bullets/EnemyBulletPre" + eb.wea.weaponType), transform.position, Quaternion.identity) as GameObject;
+                    GameObject go = Instantiate(Resources.Load<GameObject>("Bullets/EnemyBulletPre" + eb.wea.weaponType), transform.position, Quaternion.identity);
                     go.transform.eulerAngles = new Vector3(0, 0, angle);
                     GM_L.restartAllBreaks.Add(go);
                     EnemyBullet goEb = go.GetComponent<EnemyBullet>();

@@ -86,7 +86,7 @@ public class BulletStrick : MyJoyStrick {
 						player_Ani.OnFire(this);
 						//创建子弹
 						bulletInstance=Instantiate(bulletPre,bulletCreatePos,
-						Quaternion.identity)as GameObject;
+						Quaternion.identity);
 						au=gameObject.GetComponent<AudioSource>();
 						if(wea.weaponType == Weapons._weapons[0].weaponType){
 							au.clip=sounds[0];

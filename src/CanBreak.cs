@@ -39,7 +39,7 @@ public class CanBreak : MonoBehaviour
 			hd.StartCoroutine (hd.Follow (tempDamage));
 		}
 		if (hp <= 0f) {
-			UnityEngine.Object.Destroy (base.gameObject);
+			Destroy (gameObject);
 			UpdateNoteArray ();
 		}
 	}

@@ -84,13 +84,13 @@ public class CreateMap : MonoBehaviour
 		}
 		// Air walls frame the map. Their centres sit at half the span, so for 10 rows the side
 		// walls are at y = 9*0.32 and 10*0.64 tall.
-		GameObject goL = UnityEngine.Object.Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (0f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity) as GameObject;	//左
+		GameObject goL = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (0f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity);	//左
 		goL.transform.localScale = new Vector3 (0.64f, mapArray.GetLength (0) * 0.64f);
-		GameObject goR = UnityEngine.Object.Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.64f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity) as GameObject;//右
+		GameObject goR = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.64f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity);//右
 		goR.transform.localScale = new Vector3 (0.64f, mapArray.GetLength (0) * 0.64f);
-		GameObject goU = UnityEngine.Object.Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, mapArray.GetUpperBound (0) * 0.64f), Quaternion.identity) as GameObject;	//上
+		GameObject goU = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, mapArray.GetUpperBound (0) * 0.64f), Quaternion.identity);	//上
 		goU.transform.localScale = new Vector3 (mapArray.GetLength (1) * 0.64f, 0.64f);
-		GameObject goD = UnityEngine.Object.Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, 0f), Quaternion.identity) as GameObject;				//下
+		GameObject goD = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, 0f), Quaternion.identity);				//下
 		goD.transform.localScale = new Vector3 (mapArray.GetLength (1) * 0.64f, 0.64f);
 
 		float blockDiameter = 0.64f;			//碰撞盒直径
@@ -104,13 +104,13 @@ public class CreateMap : MonoBehaviour
 			for (int j = 0; j < this.mapArray.GetLength(1); j++)
 			{
 				Vector3 pos = new Vector3(j * blockDiameter, topDistance - i * blockDiameter, 0f);
-				int blockId = (int)this.mapArray[i, j];
+				int blockId = mapArray[i, j];
 				num += 1f;
 				process = num / mapSize;
 				// Every non-wall cell gets floor under whatever else stands on it.
 				if (blockId != 1)	//非墙体
 				{
-					GameObject instance = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.blockPres [0], pos, Quaternion.identity);
+					GameObject instance = Instantiate (CreateMapManage.Singleton.blockPres [0], pos, Quaternion.identity);
 					instance.transform.SetParent(this.mapParent, false);
 				}
 				if (blockId != 0)
@@ -120,13 +120,13 @@ public class CreateMap : MonoBehaviour
 					if (blockId <= -1000)
 					{
 						//魂兽
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.bosses[Mathf.Abs(blockId) - 1000], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.bosses[Mathf.Abs(blockId) - 1000], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 					}
 					else if (blockId > -1000 && blockId <= -100)
 					{
 						//敌人孵化池
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.items[0], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.items[0], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 						Incubator script = go.GetComponent<Incubator>();
 						// For example, -105 gives an enemyId of -5. The value stays negative.
@@ -135,13 +135,13 @@ public class CreateMap : MonoBehaviour
 					else if (blockId > -100 && blockId < 0)
 					{
 						//敌人
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.enemyPres[Mathf.Abs(blockId) - 1], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.enemyPres[Mathf.Abs(blockId) - 1], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 					}
 					else if (blockId > 0 && blockId < 100)
 					{
 						//障碍物
-						GameObject instance = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.blockPres[blockId], pos, Quaternion.identity);
+						GameObject instance = Instantiate (CreateMapManage.Singleton.blockPres[blockId], pos, Quaternion.identity);
 						instance.transform.SetParent(this.mapParent, false);	//将存活的可毁坏物添加到MapParent下
 						// Plain walls (1) persist across restarts, so they are left out of the
 						// restart list.
@@ -153,15 +153,15 @@ public class CreateMap : MonoBehaviour
 					else if (blockId == 100)
 					{
 						//角色
-						var go = (GameObject)UnityEngine.Object.Instantiate(CreateMapManage.Singleton.playerPres[GameInformation.currentCharacter], pos, Quaternion.identity);
+						var go = Instantiate(CreateMapManage.Singleton.playerPres[GameInformation.currentCharacter], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
-						GameObject mapTag = UnityEngine.Object.Instantiate(mapTagPlayer, pos, Quaternion.identity) as GameObject;
+						GameObject mapTag = Instantiate(mapTagPlayer, pos, Quaternion.identity);
 						mapTag.transform.SetParent (go.transform);
 					}
 					else if (blockId > 100 && blockId < 1000)
 					{
 						//机关门
-						GameObject go = (GameObject)UnityEngine.Object.Instantiate(CreateMapManage.Singleton.items[1], pos, Quaternion.identity);
+						GameObject go = Instantiate(CreateMapManage.Singleton.items[1], pos, Quaternion.identity);
 						go.transform.SetParent(mapParent, false);
 						//每两个相邻编号的机关门共用一个ID
 						int id = (blockId-101)/2 + 1;
@@ -313,19 +313,19 @@ public class CreateMap : MonoBehaviour
 			for (int j = 0; j < this.mapArray.GetLength(1); j++)
 			{
 				Vector3 pos = new Vector3(j * blockDiameter, topDistance - i * blockDiameter, 0f);
-				int blockId = (int)this.mapArray[i, j];
+				int blockId = mapArray[i, j];
 				if (blockId != 0 && blockId != 1)
 				{
 					if (blockId <= -1000)
 					{
 						//魂兽
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.bosses[Mathf.Abs(blockId) - 1000], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.bosses[Mathf.Abs(blockId) - 1000], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 					}
 					else if (blockId > -1000 && blockId <= -100)
 					{
 						//敌人孵化池
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.items[0], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.items[0], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 						Incubator script = go.GetComponent<Incubator>();
 						script.enemyId = blockId + 100;
@@ -333,28 +333,28 @@ public class CreateMap : MonoBehaviour
 					else if (blockId > -100 && blockId < 0)
 					{
 						//敌人
-						var go = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.enemyPres[Mathf.Abs(blockId) - 1], pos, Quaternion.identity);
+						var go = Instantiate (CreateMapManage.Singleton.enemyPres[Mathf.Abs(blockId) - 1], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
 					}
 					else if (blockId > 0 && blockId < 100)
 					{
 						//障碍物
-						GameObject instance = (GameObject)UnityEngine.Object.Instantiate (CreateMapManage.Singleton.blockPres[blockId], pos, Quaternion.identity);
+						GameObject instance = Instantiate (CreateMapManage.Singleton.blockPres[blockId], pos, Quaternion.identity);
 						instance.transform.SetParent(this.mapParent, false);	//将存活的可毁坏物添加到MapParent下
 						GM_L.restartAllBreaks.Add (instance);
 					}
 					else if (blockId == 100)
 					{
 						//角色
-						var go = (GameObject)UnityEngine.Object.Instantiate(CreateMapManage.Singleton.playerPres[GameInformation.currentCharacter], pos, Quaternion.identity);
+						var go = Instantiate(CreateMapManage.Singleton.playerPres[GameInformation.currentCharacter], pos, Quaternion.identity);
 						GM_L.restartAllBreaks.Add (go);
-						GameObject mapTag = UnityEngine.Object.Instantiate(mapTagPlayer, pos, Quaternion.identity) as GameObject;
+						GameObject mapTag = Instantiate(mapTagPlayer, pos, Quaternion.identity);
 						mapTag.transform.SetParent (go.transform);
 					}
 					else if (blockId > 100 && blockId < 1000)
 					{
 						//机关门
-						GameObject go = (GameObject)UnityEngine.Object.Instantiate(CreateMapManage.Singleton.items[1], pos, Quaternion.identity);
+						GameObject go = Instantiate(CreateMapManage.Singleton.items[1], pos, Quaternion.identity);
 						go.transform.SetParent(mapParent, false);
 						//每两个相邻编号的机关门共用一个ID
 						int id = (blockId-101)/2 + 1;

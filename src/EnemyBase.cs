@@ -88,7 +88,7 @@ public class EnemyBase : MonoBehaviour
 
         au = gameObject.GetComponent<AudioSource>();		
 
-        GameObject mapMark = Instantiate(CreateMap._CreateMap.mapTagEnemy, transform.position, Quaternion.identity) as GameObject;
+        GameObject mapMark = Instantiate(CreateMap._CreateMap.mapTagEnemy, transform.position, Quaternion.identity);
 
         mapMark.transform.SetParent(transform);
 
@@ -490,7 +490,7 @@ public class EnemyBase : MonoBehaviour
 
         }
 
-        GameObject go = Instantiate(bulletPre, bulletTran.position, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(bulletPre, bulletTran.position, Quaternion.identity);
 
         GM_L.restartAllBreaks.Add(go);
 

@@ -190,7 +190,7 @@ public class EnemyBullet : MonoBehaviour
         if (GM_L.isRebound && other.tag == "Player")
         {
             Destroy(gameObject.GetComponent<Collider2D>());
-            GameObject go = Instantiate(Resources.Load<GameObject>("Bullets/PlayerBulletPre" + wea.weaponType), transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(Resources.Load<GameObject>("Bullets/PlayerBulletPre" + wea.weaponType), transform.position, Quaternion.identity);
             GM_L.restartAllBreaks.Add(go);
             GM_L.playerBullets.Add(go);
             Bullet goB = go.GetComponent<Bullet>();

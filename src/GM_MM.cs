@@ -147,7 +147,7 @@ public class GM_MM : MonoBehaviour
 	/// <param name="tempKnap"></param>
 	public static void CreateKnapItem(Weapon tempKnap)
 	{
-		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/KnapItemPre")) as GameObject;
+		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/KnapItemPre"));
 		itemPre.transform.SetParent(knapCont, false);
 
 		ItemPreKnap item = itemPre.GetComponent<ItemPreKnap>();
@@ -163,7 +163,7 @@ public class GM_MM : MonoBehaviour
 	/// <param name="tempID"></param>
 	public static void CreateShopItem(int tempID)
 	{
-		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/ShopItemPre")) as GameObject;
+		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/ShopItemPre"));
 		itemPre.transform.SetParent(shopCont, false);
 
 		ItemPreShop item = itemPre.GetComponent<ItemPreShop>();
@@ -177,7 +177,7 @@ public class GM_MM : MonoBehaviour
 	/// <param name="tempID"></param>
 	public static void CreateGemWeapon(int tempID)
 	{
-		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/GemWeaponPre")) as GameObject;
+		GameObject itemPre = Instantiate(Resources.Load<GameObject>("Prefabs/GemWeaponPre"));
 		itemPre.transform.SetParent(gemCont, false);
 
 		ItemPreGemWeapon item = itemPre.GetComponent<ItemPreGemWeapon>();
@@ -363,7 +363,7 @@ public class GM_MM : MonoBehaviour
 		}
 		else
 		{
-			GameObject tipPre = Instantiate(Resources.Load<GameObject>("UI/TipPre")) as GameObject;
+			GameObject tipPre = Instantiate(Resources.Load<GameObject>("UI/TipPre"));
 			Tip tip = tipPre.GetComponent<Tip>();
 			tip.ChangeContent("\n你应该先装备一把武器。\n");
 		}

@@ -30,7 +30,7 @@ public class Incubator : MonoBehaviour {
         isHave=true;
         for (var i = 0; i < bulletNum; i++)
         {
-            var go=Instantiate(GM_L.rewardBulletPre,transform.position,Quaternion.identity)as GameObject;
+            var go=Instantiate(GM_L.rewardBulletPre,transform.position,Quaternion.identity);
             GM_L.restartAllBreaks.Add(go);
             go.GetComponent<RewardBullet>().incu=this;
             yield return new WaitForSeconds(0.1f);

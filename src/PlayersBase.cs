@@ -55,7 +55,7 @@ public class PlayersBase : MonoBehaviour
             if (this.hp > this.maxHp)
                 this.hp = this.maxHp;
 
-            this.curHpGO = (GameObject)Instantiate(this.hpPre);
+            this.curHpGO = Instantiate(this.hpPre);
 
             this.hd = this.curHpGO.GetComponent<HpDisplay>();
 

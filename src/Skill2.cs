@@ -90,7 +90,7 @@ public class Skill2 : Skill
                     // seconds after the skill starts.
                     yield return new WaitForSeconds(this.t);
 
-                    GameObject go = (GameObject)Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
+                    GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
                     Bullet b = go.GetComponent<Bullet>();
 
@@ -111,14 +111,14 @@ public class Skill2 : Skill
                     }
                     v = (lockEnemy[i % lockEnemy.Count].transform.position - GM_L.player.position).normalized;
 
-                    GameObject go = (GameObject)Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
+                    GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
                     Bullet b = go.GetComponent<Bullet>();
                     b.Initialize(ws0.curWea, v, false);
 
                     yield return new WaitForSeconds(this.t);
 
-                    GameObject go1 = (GameObject)Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
+                    GameObject go1 = Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go1);
                     Bullet b1 = go1.GetComponent<Bullet>();
                     b1.Initialize(ws1.curWea, v, false);
@@ -142,7 +142,7 @@ public class Skill2 : Skill
 
                     yield return new WaitForSeconds(this.t);
 
-                    GameObject go = (GameObject)Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
+                    GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
                     Bullet b = go.GetComponent<Bullet>();
 
@@ -158,14 +158,14 @@ public class Skill2 : Skill
 
                     v = ms.lastUnitV;
 
-                    GameObject go = (GameObject)Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
+                    GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
                     Bullet b = go.GetComponent<Bullet>();
                     b.Initialize(ws0.curWea, v, false);
 
                     yield return new WaitForSeconds(this.t);
 
-                    GameObject go1 = (GameObject)Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
+                    GameObject go1 = Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go1);
                     Bullet b1 = go1.GetComponent<Bullet>();
                     b1.Initialize(ws1.curWea, v, false);

@@ -30,7 +30,7 @@ public class Skill5 : Skill
         yield return 0;
         // Spawns half a unit ahead of the facing direction.
         Vector3 face = this.transform.rotation * Vector3.right;
-        GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Skill5Pre"), this.transform.position + face * 0.5f, Quaternion.identity);
+        GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/Skill5Pre"), this.transform.position + face * 0.5f, Quaternion.identity);
         GM_L.restartAllBreaks.Add(go);
         Skill5_Supporting s5s = go.GetComponent<Skill5_Supporting>();
 

@@ -53,7 +53,7 @@ public class Skill5_Supporting : MonoBehaviour {
                     transList.Add(tempT.transform);
                 }
                 Transform nearest = Universal.GetTheNearest(transList.ToArray(),this.transform);
-                GameObject go = (GameObject)Instantiate(this.bulletPre, this.transform.position, Quaternion.identity);
+                GameObject go = Instantiate(this.bulletPre, this.transform.position, Quaternion.identity);
 
                 GM_L.restartAllBreaks.Add(go);
                 GM_L.playerBullets.Add(go);

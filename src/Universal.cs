@@ -9,15 +9,15 @@ using UnityEngine.UI;
 public class Universal : MonoBehaviour
 {
     // 寻找离调用对象最近的物体，返回Transform
-    public static UnityEngine.Transform GetTheNearest(UnityEngine.Transform[] tempTargetTrans, UnityEngine.Transform tempFinder)
+    public static Transform GetTheNearest(Transform[] tempTargetTrans, Transform tempFinder)
     {
 
-        float tempDistance = UnityEngine.Vector3.Distance(tempFinder.position, tempTargetTrans[0].position);
-        UnityEngine.Transform tempTrans = tempTargetTrans[0];
+        float tempDistance = Vector3.Distance(tempFinder.position, tempTargetTrans[0].position);
+        Transform tempTrans = tempTargetTrans[0];
 
         foreach (var i in tempTargetTrans)
         {
-            float tempDis = UnityEngine.Vector3.Distance(i.position, tempFinder.position);
+            float tempDis = Vector3.Distance(i.position, tempFinder.position);
             if (tempDis <= tempDistance)
             {
                 tempDistance = tempDis;

@@ -83,7 +83,7 @@ public class Weapon : IAssigedWithString
     {
         string[] tempStrings = tempString.Split(',');
         int tempId = int.Parse(tempStrings[0]);
-        Weapon tempW = (Weapon)Weapons._weapons[tempId];
+        Weapon tempW = Weapons._weapons[tempId];
         tempW.nowCapacity = int.Parse(tempStrings[1]);
         return tempW;
     }
