@@ -23,7 +23,7 @@ public class AI0 : EnemyBase//巡逻怪
     /// This is a layer mask built from a bit shift, passed to the circle casts as the layers that
     /// can block sight.
     /// </summary>
-    int obstacle = 8 << 5;
+    int obstacle = 1 << 8;
 
     public override void Initialize()
     {

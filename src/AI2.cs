@@ -17,7 +17,7 @@ public class AI2 : EnemyBase//守护怪
     /// </summary>
     public float guardDistance = 1;
 
-    int obstacle = 8 << 5;
+    int obstacle = 1 << 8;
     float addSpeed = 5;
     public float DizzyTime = 5;//眩晕时间
 

@@ -21,7 +21,7 @@ public class AI3 : EnemyBase//巡逻怪
     /// 警戒距离
     /// </summary>
     public float alertDistance = 4;
-    int obstacle = 8 << 5;
+    int obstacle = 1 << 8;
     /// <summary>
     /// 一轮的子弹数
     /// </summary>

@@ -265,19 +265,19 @@ public class AI7 : EnemyBase
 
             // World position to grid index with 0.64 units per cell; example: 1.28 units from the
             // origin gives index 2.
-            x = Mathf.RoundToInt((transform.position.x - Grid.mapOrigin.x) / 0.64f);
+            x = Mathf.RoundToInt((transform.position.x - Grid.mapOrigin.x) / CreateMapManage.blockDiameter);
 
-            y = Mathf.RoundToInt((transform.position.y - Grid.mapOrigin.y) / 0.64f);
+            y = Mathf.RoundToInt((transform.position.y - Grid.mapOrigin.y) / CreateMapManage.blockDiameter);
 
 
 
-            farestRU = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(flashDis * 0.64f, flashDis * 0.64f), GM_L.player.position);
+            farestRU = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(flashDis * CreateMapManage.blockDiameter, flashDis * CreateMapManage.blockDiameter), GM_L.player.position);
 
-            farestLU = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(-flashDis * 0.64f, flashDis * 0.64f), GM_L.player.position);
+            farestLU = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(-flashDis * CreateMapManage.blockDiameter, flashDis * CreateMapManage.blockDiameter), GM_L.player.position);
 
-            farestRD = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(flashDis * 0.64f, -flashDis * 0.64f), GM_L.player.position);
+            farestRD = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(flashDis * CreateMapManage.blockDiameter, -flashDis * CreateMapManage.blockDiameter), GM_L.player.position);
 
-            farestLD = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(-flashDis * 0.64f, -flashDis * 0.64f), GM_L.player.position);
+            farestLD = Vector2.Distance(Pathing.NoteArray[x, y].worldPos + new Vector3(-flashDis * CreateMapManage.blockDiameter, -flashDis * CreateMapManage.blockDiameter), GM_L.player.position);
 
             sort = new List<float>() {farestLD, farestLU, farestRD, farestRU };
 

@@ -48,8 +48,8 @@ public class CanBreak : MonoBehaviour
 	{
 		// Converts world position to a grid cell in 0.64 units. The object must lie inside the
 		// map, or the array index throws.
-		int x = Mathf.RoundToInt ((transform.position.x - Grid.mapOrigin.x) / 0.64f);
-		int y = Mathf.RoundToInt ((transform.position.y - Grid.mapOrigin.y) / 0.64f);
+		int x = Mathf.RoundToInt ((transform.position.x - Grid.mapOrigin.x) / CreateMapManage.blockDiameter);
+		int y = Mathf.RoundToInt ((transform.position.y - Grid.mapOrigin.y) / CreateMapManage.blockDiameter);
 		Pathing.NoteArray [x, y].type = 0;
 		if (mapChange != null) {
 			// Listeners are told the walkable map changed.

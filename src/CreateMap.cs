@@ -85,25 +85,24 @@ public class CreateMap : MonoBehaviour
 		// Air walls frame the map. Their centres sit at half the span, so for 10 rows the side
 		// walls are at y = 9*0.32 and 10*0.64 tall.
 		GameObject goL = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (0f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity);	//左
-		goL.transform.localScale = new Vector3 (0.64f, mapArray.GetLength (0) * 0.64f);
-		GameObject goR = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.64f, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity);//右
-		goR.transform.localScale = new Vector3 (0.64f, mapArray.GetLength (0) * 0.64f);
-		GameObject goU = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, mapArray.GetUpperBound (0) * 0.64f), Quaternion.identity);	//上
-		goU.transform.localScale = new Vector3 (mapArray.GetLength (1) * 0.64f, 0.64f);
+		goL.transform.localScale = new Vector3 (CreateMapManage.blockDiameter, mapArray.GetLength (0) * CreateMapManage.blockDiameter);
+		GameObject goR = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * CreateMapManage.blockDiameter, mapArray.GetUpperBound (0) * 0.32f), Quaternion.identity);//右
+		goR.transform.localScale = new Vector3 (CreateMapManage.blockDiameter, mapArray.GetLength (0) * CreateMapManage.blockDiameter);
+		GameObject goU = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, mapArray.GetUpperBound (0) * CreateMapManage.blockDiameter), Quaternion.identity);	//上
+		goU.transform.localScale = new Vector3 (mapArray.GetLength (1) * CreateMapManage.blockDiameter, CreateMapManage.blockDiameter);
 		GameObject goD = Instantiate (CreateMapManage.Singleton.airWall, new Vector3 (mapArray.GetUpperBound (1) * 0.32f, 0f), Quaternion.identity);				//下
-		goD.transform.localScale = new Vector3 (mapArray.GetLength (1) * 0.64f, 0.64f);
+		goD.transform.localScale = new Vector3 (mapArray.GetLength (1) * CreateMapManage.blockDiameter, CreateMapManage.blockDiameter);
 
-		float blockDiameter = 0.64f;			//碰撞盒直径
 		gridMapSize = Grid.GetMapSize(mapArray);
 		float mapSize = (float)mapArray.GetLength (0) * mapArray.GetLength (1);
 		float num = 0f;
 		this.process = 0f;
-		float topDistance = mapArray.GetUpperBound(0) * blockDiameter;
+		float topDistance = mapArray.GetUpperBound(0) * CreateMapManage.blockDiameter;
 		for (int i = 0; i < this.mapArray.GetLength(0); i++)
 		{
 			for (int j = 0; j < this.mapArray.GetLength(1); j++)
 			{
-				Vector3 pos = new Vector3(j * blockDiameter, topDistance - i * blockDiameter, 0f);
+				Vector3 pos = new Vector3(j * CreateMapManage.blockDiameter, topDistance - i * CreateMapManage.blockDiameter, 0f);
 				int blockId = mapArray[i, j];
 				num += 1f;
 				process = num / mapSize;
@@ -203,7 +202,7 @@ public class CreateMap : MonoBehaviour
 			StartCoroutine (GM_L.GameStateEndless ());
 			StartCoroutine (GM_L.SelectWhichIncuCreateBullet (3));
 		}
-		Grid.CreateGrid(Vector2.zero, gridMapSize, 8, 0.64f);	//依据碰撞盒的大小计算网格地图的大小
+		Grid.CreateGrid(Vector2.zero, gridMapSize, 8, CreateMapManage.blockDiameter);	//依据碰撞盒的大小计算网格地图的大小
 		
 		if(GameInformation.isTutorial)
 		{
@@ -306,13 +305,12 @@ public class CreateMap : MonoBehaviour
 	//逻辑模式关卡重新开始
 	public void CreateRestartMap()
 	{
-		float blockDiameter = 0.64f;			//碰撞盒直径
-		float topDistance = mapArray.GetUpperBound(0) * blockDiameter;
+		float topDistance = mapArray.GetUpperBound(0) * CreateMapManage.blockDiameter;
 		for (int i = 0; i < this.mapArray.GetLength(0); i++)
 		{
 			for (int j = 0; j < this.mapArray.GetLength(1); j++)
 			{
-				Vector3 pos = new Vector3(j * blockDiameter, topDistance - i * blockDiameter, 0f);
+				Vector3 pos = new Vector3(j * CreateMapManage.blockDiameter, topDistance - i * CreateMapManage.blockDiameter, 0f);
 				int blockId = mapArray[i, j];
 				if (blockId != 0 && blockId != 1)
 				{

@@ -69,7 +69,7 @@ public class Pathing
 
     static int ToCell(float tempDistance)
     {
-        return Mathf.RoundToInt(tempDistance / 0.64f);
+        return Mathf.RoundToInt(tempDistance / CreateMapManage.blockDiameter);
     }
 
     /// <summary>
