@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Patrols, charges while firing bursts of bulletNum shots bulletNum at the player in clear sight,
+/// Patrols, charges while firing bursts of bulletNum shots at the player in clear sight,
 /// and searches along a path when the player is close but hidden. curState records P, A or F for
 /// other scripts to read.
 /// </summary>

@@ -238,7 +238,7 @@ public class AI5 : EnemyBase
 
         ani.SetBool("Move", false);
 
-        ani.SetBool("Fire", true); ;
+        ani.SetBool("Fire", true);
 
         isWall = false;
 

@@ -95,7 +95,7 @@ public class CreateMap : MonoBehaviour
 
 		gridMapSize = Grid.GetMapSize(mapArray);
 		float mapSize = (float)mapArray.GetLength (0) * mapArray.GetLength (1);
-		float num = 0f;
+		float createdNum = 0f;
 		this.process = 0f;
 		float topDistance = mapArray.GetUpperBound(0) * CreateMapManage.blockDiameter;
 		for (int i = 0; i < this.mapArray.GetLength(0); i++)
@@ -104,8 +104,8 @@ public class CreateMap : MonoBehaviour
 			{
 				Vector3 pos = new Vector3(j * CreateMapManage.blockDiameter, topDistance - i * CreateMapManage.blockDiameter, 0f);
 				int blockId = mapArray[i, j];
-				num += 1f;
-				process = num / mapSize;
+				createdNum += 1f;
+				process = createdNum / mapSize;
 				// Every non-wall cell gets floor under whatever else stands on it.
 				if (blockId != 1)	//非墙体
 				{

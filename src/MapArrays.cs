@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class MapArrays : object {
+public partial class MapArrays {
     /// <summary>
     /// Lazily creates the single shared instance on first access.
     /// </summary>

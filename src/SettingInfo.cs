@@ -64,11 +64,10 @@ public class JsInfo : IAssigedWithString
     object IAssigedWithString.AssigedWithString(string tempString)
     {
         string[] tempStrings = tempString.Split(',');
-        JsInfo tempJsInfo = new JsInfo(
+        return new JsInfo(
                         new Vector2(float.Parse(tempStrings[0], CultureInfo.InvariantCulture), float.Parse(tempStrings[1], CultureInfo.InvariantCulture)),
                         float.Parse(tempStrings[2], CultureInfo.InvariantCulture),
                         float.Parse(tempStrings[3], CultureInfo.InvariantCulture));
-        return tempJsInfo;
     }
 
     public override string ToString()

@@ -20,7 +20,7 @@ public class Skill2 : Skill
     /// </summary>
     private int obstacle = 1 << 8;
 
-    private float t = 0.2f;
+    private float shotInterval = 0.2f;
 
     public override void Start()
     {
@@ -88,7 +88,7 @@ public class Skill2 : Skill
 
                     // The 0.2 second delay comes before each shot, so the first shot fires 0.2
                     // seconds after the skill starts.
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
 
                     GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
@@ -116,14 +116,14 @@ public class Skill2 : Skill
                     Bullet b = go.GetComponent<Bullet>();
                     b.Initialize(ws0.curWea, v, false);
 
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
 
                     GameObject go1 = Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go1);
                     Bullet b1 = go1.GetComponent<Bullet>();
                     b1.Initialize(ws1.curWea, v, false);
 
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
                 }
             }
         }
@@ -140,7 +140,7 @@ public class Skill2 : Skill
                     // Read again each shot, so turning during the burst changes the direction.
                     v = ms.lastUnitV;
 
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
 
                     GameObject go = Instantiate(this.bulletPre0, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go);
@@ -163,14 +163,14 @@ public class Skill2 : Skill
                     Bullet b = go.GetComponent<Bullet>();
                     b.Initialize(ws0.curWea, v, false);
 
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
 
                     GameObject go1 = Instantiate(this.bulletPre1, this.bulletTran.position, Quaternion.identity);
                     GM_L.restartAllBreaks.Add(go1);
                     Bullet b1 = go1.GetComponent<Bullet>();
                     b1.Initialize(ws1.curWea, v, false);
 
-                    yield return new WaitForSeconds(this.t);
+                    yield return new WaitForSeconds(this.shotInterval);
                 }
             }
         }

@@ -39,19 +39,17 @@ public class Tutorial : MonoBehaviour
             // Only step 0 creates the panel and dialog; later steps reuse the static instances, so
             // they fail unless step 0 ran first.
             case 0:
-                GameObject panelInstance_ = Instantiate(panelTutorial);
-                panelInstance=panelInstance_;
-                panelInstance_.transform.SetParent(parent, false);
+                panelInstance = Instantiate(panelTutorial);
+                panelInstance.transform.SetParent(parent, false);
 
                 //提示对话框
-                GameObject dialogInstance_ = Instantiate(tutorialDialog);
-                dialogInstance = dialogInstance_;
-                dialogInstance_.transform.SetParent(panelInstance_.transform, false);
-                RectTransform dialogInstance_Rect = dialogInstance_.GetComponent<RectTransform>();
+                dialogInstance = Instantiate(tutorialDialog);
+                dialogInstance.transform.SetParent(panelInstance.transform, false);
+                RectTransform dialogRect = dialogInstance.GetComponent<RectTransform>();
                 // Placed 40 units below the first knapsack item's equip button.
-                dialogInstance_Rect.anchoredPosition = GM_MM.ipkKnap[0].btnEquip.GetComponent<RectTransform>().anchoredPosition + new Vector2(0, -40);
-                outT = dialogInstance_.GetComponent<Text>();
-                inT = dialogInstance_.transform.Find("TutorialDialog/In").GetComponent<Text>();
+                dialogRect.anchoredPosition = GM_MM.ipkKnap[0].btnEquip.GetComponent<RectTransform>().anchoredPosition + new Vector2(0, -40);
+                outT = dialogInstance.GetComponent<Text>();
+                inT = dialogInstance.transform.Find("TutorialDialog/In").GetComponent<Text>();
                 outT.text =
                string.Format("\n点击装备，可装备一把武器\n");
                 inT.text =
@@ -59,17 +57,17 @@ public class Tutorial : MonoBehaviour
 
                 break;
             case 1:
-                dialogInstance_Rect = dialogInstance.GetComponent<RectTransform>();
+                dialogRect = dialogInstance.GetComponent<RectTransform>();
                 // Moves the same dialog next to the knapsack weapons area, 50 right and 100 down.
-                dialogInstance_Rect.anchoredPosition = GameObject.Find("Canvas/PanelKnapsack/Weapons").GetComponent<RectTransform>().anchoredPosition + new Vector2(50, -100);
+                dialogRect.anchoredPosition = GameObject.Find("Canvas/PanelKnapsack/Weapons").GetComponent<RectTransform>().anchoredPosition + new Vector2(50, -100);
                 outT.text =
                    string.Format("点击方框，可以卸载该武器，\n进入地图必须携带一把武器，\n否则不能进入地图。");
                 inT.text =
                    string.Format("点击方框，可以卸载该武器，\n进入地图必须携带一把武器，\n否则不能进入地图。");
                 break;
             case 2:
-                dialogInstance_Rect = dialogInstance.GetComponent<RectTransform>();
-                dialogInstance_Rect.anchoredPosition = GM_MM.ipkKnap[0].btnEquip.GetComponent<RectTransform>().anchoredPosition + new Vector2(-120, 0);
+                dialogRect = dialogInstance.GetComponent<RectTransform>();
+                dialogRect.anchoredPosition = GM_MM.ipkKnap[0].btnEquip.GetComponent<RectTransform>().anchoredPosition + new Vector2(-120, 0);
                 outT.text =
                string.Format("\n点击地图可进入关卡选择。\n");
                 inT.text =
@@ -90,18 +88,16 @@ public class Tutorial : MonoBehaviour
                 // The game is paused while this tutorial is open; unscaled timing still lets
                 // OnMouseClick's frame loop read clicks.
                 Time.timeScale = 0;
-                GameObject panelInstance_ = Instantiate(panelTutorial);
-                panelInstance = panelInstance_;
-                panelInstance_.transform.SetParent(parent, false);
+                panelInstance = Instantiate(panelTutorial);
+                panelInstance.transform.SetParent(parent, false);
 
                 //提示对话框
-                GameObject dialogInstance_ = Instantiate(tutorialDialog);
-                dialogInstance = dialogInstance_;
-                dialogInstance_.transform.SetParent(panelInstance_.transform, false);
-                RectTransform dialogInstance_Rect = dialogInstance_.GetComponent<RectTransform>();
-                dialogInstance_Rect.anchoredPosition = Vector2.zero;
-                outT = dialogInstance_.GetComponent<Text>();
-                inT = dialogInstance_.transform.Find("TutorialDialog/In").GetComponent<Text>();
+                dialogInstance = Instantiate(tutorialDialog);
+                dialogInstance.transform.SetParent(panelInstance.transform, false);
+                RectTransform dialogRect = dialogInstance.GetComponent<RectTransform>();
+                dialogRect.anchoredPosition = Vector2.zero;
+                outT = dialogInstance.GetComponent<Text>();
+                inT = dialogInstance.transform.Find("TutorialDialog/In").GetComponent<Text>();
 
 
                 SetContent("同时使用两把武器可提高爆发伤害，可用来瞬间击杀敌人。\n后面还有些特定的机关需要同时控制两把武器才能打开。");
@@ -135,19 +131,17 @@ public class Tutorial : MonoBehaviour
         switch (curStep)
         {
             case 0:
-                GameObject panelInstance_ = Instantiate(panelTutorial);
-                panelInstance = panelInstance_;
-                panelInstance_.transform.SetParent(parent, false);
+                panelInstance = Instantiate(panelTutorial);
+                panelInstance.transform.SetParent(parent, false);
 
                 //提示对话框
-                GameObject dialogInstance_ = Instantiate(tutorialDialog);
-                dialogInstance = dialogInstance_;
-                dialogInstance_.transform.SetParent(panelInstance_.transform, false);
-                RectTransform dialogInstance_Rect = dialogInstance_.GetComponent<RectTransform>();
-                dialogInstance_Rect.anchoredPosition = new Vector2(-100, -100);
+                dialogInstance = Instantiate(tutorialDialog);
+                dialogInstance.transform.SetParent(panelInstance.transform, false);
+                RectTransform dialogRect = dialogInstance.GetComponent<RectTransform>();
+                dialogRect.anchoredPosition = new Vector2(-100, -100);
 
-                outT = dialogInstance_.GetComponent<Text>();
-                inT = dialogInstance_.transform.Find("TutorialDialog/In").GetComponent<Text>();
+                outT = dialogInstance.GetComponent<Text>();
+                inT = dialogInstance.transform.Find("TutorialDialog/In").GetComponent<Text>();
                 outT.text =
                string.Format("点击图标，即可进入地图。\n只带手枪过关，或在规定时间过关，可达成相应成就。\n两个成就都达成，可获得宝石奖励。");
                 inT.text =
@@ -174,18 +168,16 @@ public class Tutorial : MonoBehaviour
         {
             case 0:
               
-                GameObject panelInstance_ = Instantiate(panelTutorial);
-                panelInstance = panelInstance_;
-                panelInstance_.transform.SetParent(parent, false);
+                panelInstance = Instantiate(panelTutorial);
+                panelInstance.transform.SetParent(parent, false);
 
                 //提示对话框
-                GameObject dialogInstance_ = Instantiate(tutorialDialog);
-                dialogInstance = dialogInstance_;
-                dialogInstance_.transform.SetParent(panelInstance_.transform, false);
-                RectTransform dialogInstance_Rect = dialogInstance_.GetComponent<RectTransform>();
-                dialogInstance_Rect.anchoredPosition = Vector2.zero;
-                outT = dialogInstance_.GetComponent<Text>();
-                inT = dialogInstance_.transform.Find("TutorialDialog/In").GetComponent<Text>();
+                dialogInstance = Instantiate(tutorialDialog);
+                dialogInstance.transform.SetParent(panelInstance.transform, false);
+                RectTransform dialogRect = dialogInstance.GetComponent<RectTransform>();
+                dialogRect.anchoredPosition = Vector2.zero;
+                outT = dialogInstance.GetComponent<Text>();
+                inT = dialogInstance.transform.Find("TutorialDialog/In").GetComponent<Text>();
 
 
                 outT.text = string.Format(
@@ -195,7 +187,7 @@ public class Tutorial : MonoBehaviour
 
                 //提示图像
                 GameObject ad = Instantiate(Resources.Load<GameObject>("Tutorial/AttackDemo"));
-                ad.transform.SetParent(panelInstance_.transform, false);
+                ad.transform.SetParent(panelInstance.transform, false);
                 RectTransform adr = ad.GetComponent<RectTransform>();
                 adr.anchoredPosition = GameObject.Find("Canvas/BulletStrick0").GetComponent<RectTransform>().anchoredPosition;
                 break;

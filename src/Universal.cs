@@ -32,7 +32,7 @@ public class Universal : MonoBehaviour
     public static IEnumerator ToCountDown(float tempTime, Action a1)
     {
         float curTime = 0;
-        // Checked before adding, so a0 runs after at least one frame even with a time of zero or
+        // Checked before adding, so a1 runs after at least one frame even with a time of zero or
         // less; it follows Time.timeScale and stalls while timeScale is 0.
         while (curTime < tempTime)
         {
@@ -116,13 +116,11 @@ public class Universal : MonoBehaviour
     {
         // Taken from a square, then normalized, so directions are not evenly spread, and a zero
         // vector remains zero.
-        Vector3 tempV = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)).normalized;
-        return tempV;
+        return new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)).normalized;
     }
     //随机数
     public static bool IsPossible(float tempPro)
     {
-        float tempP = UnityEngine.Random.value;
-        return tempPro > tempP;
+        return tempPro > UnityEngine.Random.value;
     }
 }
